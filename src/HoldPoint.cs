@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class HoldPoint : MonoBehaviour
+{
+	public bool used;
+	public int holdPointId;
+}
