@@ -114,10 +114,10 @@ public class AccountSetting : MonoBehaviour {
 				LobiRankingAPIBridge.SendRanking (name, "TowerSendCall", "Tower", (int)(PlayerPrefs.GetFloat ("timeTower_"+0) * 1000));
 
 		}else	{
-			// If nothing was sent, every flag is already true but no callback runs, so
-			// CompleteReupdate is never called and the box keeps showing the sending text.
 			reUpdate[7]=true;
 		}
+		// With nothing sent no callback runs, so completion is reported here.
+		if(System.Array.TrueForAll(reUpdate, sent => sent))CompleteReupdate();
 
 	}
 	/// <summary>

@@ -3,11 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using MiniJSON;
 
-public enum DeviceInfo
-{
-	android, emulater, iOS
-}
-
 public class MasterController : MonoSingleton<MasterController>
 {
 	//---------------------------------------
@@ -226,6 +221,8 @@ public class MasterController : MonoSingleton<MasterController>
 
 	public IEnumerator LoadPlayData ()
 	{
+		//保存済みのクリア記録・ベストタイム・オプション
+		PlayData.instance.LoadPlaydata ();
 		//データのロード
 		PlayData.instance.playMoney = PlayerPrefs.GetInt ("wallet");
 		

@@ -1,32 +1,5 @@
 using UnityEngine;
 
-public enum Country
-{
-	Japanese,
-	Spain,
-	Italy,
-	Germany,
-	France,
-	Rusia,
-	England,
-	Usa,
-	China,
-	Korea
-}
-
-public enum Language
-{
-	Japanese,
-	Spain,
-	Italy,
-	Germany,
-	France,
-	Russia,
-	English,
-	China,
-	Korea
-}
-
 public class OptionSetting : MonoSingleton<OptionSetting> {
 
 	//設定内容

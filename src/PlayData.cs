@@ -121,11 +121,11 @@ public class PlayData : MonoSingleton<PlayData> {
 		OptionSetting.instance.country = (Country)PlayerPrefs.GetInt("country");
 		OptionSetting.instance.language = (Language)PlayerPrefs.GetInt("language");
 		// The stored 0/1 is used as an index into GameData.optionSwitch, so a stored value outside
-		// that array's range throws here.
-		OptionSetting.instance.gyroSencer = GameData.optionSwitch[ PlayerPrefs.GetInt("gyroSencer") ];
-		OptionSetting.instance.cameraDrag = GameData.optionSwitch[ PlayerPrefs.GetInt("cameraDrag") ];
-		OptionSetting.instance.switchBgm = GameData.optionSwitch[ PlayerPrefs.GetInt("switchBgm") ];
-		OptionSetting.instance.switchSE = GameData.optionSwitch[ PlayerPrefs.GetInt("switchSE") ];
+		// that array's range throws here. An option never saved reads as on, as OnInitialize sets it.
+		OptionSetting.instance.gyroSencer = GameData.optionSwitch[ PlayerPrefs.GetInt("gyroSencer", 1) ];
+		OptionSetting.instance.cameraDrag = GameData.optionSwitch[ PlayerPrefs.GetInt("cameraDrag", 1) ];
+		OptionSetting.instance.switchBgm = GameData.optionSwitch[ PlayerPrefs.GetInt("switchBgm", 1) ];
+		OptionSetting.instance.switchSE = GameData.optionSwitch[ PlayerPrefs.GetInt("switchSE", 1) ];
 		
 		playMoney = PlayerPrefs.GetInt("wallet");
 		// Mirrors the crossed key mapping in SavePlaydata; keep the two in step.
@@ -319,9 +319,8 @@ public class PlayData : MonoSingleton<PlayData> {
 			break;
 		case StageID.Watchman:		// 見張り番
 			// Only level 0 of this stage is converted and ranked. Other levels keep the raw time,
-			// are compared without conversion and are never submitted, and on their first clear
-			// the time is stored only if lower than the saved 0, which it is not for a positive
-			// time.
+			// are compared without conversion and are never submitted; their first clear always
+			// stores its time.
 			if( MasterController.instance.stageLevel == 0 ) {
 				time = 360 - time;
 				if( clearWatchman[ MasterController.instance.stageLevel ] == 0 ) {
@@ -339,7 +338,7 @@ public class PlayData : MonoSingleton<PlayData> {
 					}
 				}
 			}
-			else if( PlayerPrefs.GetFloat("timeWatchman_"+MasterController.instance.stageLevel) > time ) {
+			else if( clearWatchman[ MasterController.instance.stageLevel ] == 0 || PlayerPrefs.GetFloat("timeWatchman_"+MasterController.instance.stageLevel) > time ) {
 				timeWatchman[ MasterController.instance.stageLevel ] = time;
 			}
 			clearWatchman[ MasterController.instance.stageLevel ] = 1;	// ステージクリア記録
@@ -363,7 +362,7 @@ public class PlayData : MonoSingleton<PlayData> {
 					}
 				}
 			}
-			else if( PlayerPrefs.GetFloat("timeWoodsplitting_"+MasterController.instance.stageLevel) > time ) {
+			else if( clearWoodsplitting[ MasterController.instance.stageLevel ] == 0 || PlayerPrefs.GetFloat("timeWoodsplitting_"+MasterController.instance.stageLevel) > time ) {
 				timeWoodsplitting[ MasterController.instance.stageLevel ] = time;
 			}
 			clearWoodsplitting[ MasterController.instance.stageLevel ] = 1;	// ステージクリア記録
@@ -387,7 +386,7 @@ public class PlayData : MonoSingleton<PlayData> {
 					}
 				}
 			}
-			else if( PlayerPrefs.GetFloat("timeTower_"+MasterController.instance.stageLevel) > time ) {
+			else if( clearTower[ MasterController.instance.stageLevel ] == 0 || PlayerPrefs.GetFloat("timeTower_"+MasterController.instance.stageLevel) > time ) {
 				timeTower[ MasterController.instance.stageLevel ] = time;
 			}
 			clearTower[ MasterController.instance.stageLevel ] = 1;	// ステージクリア記録

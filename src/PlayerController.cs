@@ -59,8 +59,8 @@ public class PlayerController : MonoBehaviour {
 					restartPoint[(int)BodyParts.ArmRight] = tc.interfaceIK[(int)BodyParts.ArmRight].transform.position;
 					restartPoint[(int)BodyParts.LegLeft] = tc.interfaceIK[(int)BodyParts.LegLeft].transform.position;
 					restartPoint[(int)BodyParts.LegRight] = tc.interfaceIK[(int)BodyParts.LegRight].transform.position;
-					// restartPoint has five slots, so Center must index within 0–4.
-					restartPoint[(int)BodyParts.Center] = tc.interfaceIK[(int)BodyParts.Center].transform.position;
+					// restartPoint has five slots; Body is slot 0.
+					restartPoint[(int)BodyParts.Body] = tc.interfaceIK[(int)BodyParts.Body].transform.position;
 					MonoSingleton<PlayData>.instance.SavePlaydata();
 			}else{
 					// An empty inventory leaves stamina and restart points untouched.
@@ -170,9 +170,9 @@ public class PlayerController : MonoBehaviour {
 										}
 								}else{
 										// Without a drag, gripping keeps Rest or becomes Hold.
-										// Releasing turns Hold into Free and anything else into
+										// Releasing turns Hold into Release and anything else into
 										// Rest.
-										gripState[0] = flag ? gripState[0] == PartsHoldState.Rest ? PartsHoldState.Rest : PartsHoldState.Hold : gripState[0] == PartsHoldState.Hold ? PartsHoldState.Free : PartsHoldState.Rest;
+										gripState[0] = flag ? gripState[0] == PartsHoldState.Rest ? PartsHoldState.Rest : PartsHoldState.Hold : gripState[0] == PartsHoldState.Hold ? PartsHoldState.Release : PartsHoldState.Rest;
 								}
 						}
 						break;
@@ -188,7 +188,7 @@ public class PlayerController : MonoBehaviour {
 												holdPoint[1] = null;
 										}
 								}else{
-										gripState[1] = flag ? gripState[1] == PartsHoldState.Rest ? PartsHoldState.Rest : PartsHoldState.Hold : gripState[1] == PartsHoldState.Hold ? PartsHoldState.Free : PartsHoldState.Rest;
+										gripState[1] = flag ? gripState[1] == PartsHoldState.Rest ? PartsHoldState.Rest : PartsHoldState.Hold : gripState[1] == PartsHoldState.Hold ? PartsHoldState.Release : PartsHoldState.Rest;
 								}
 						}
 						break;
@@ -204,7 +204,7 @@ public class PlayerController : MonoBehaviour {
 												holdPoint[2] = null;
 										}
 								}else{
-										gripState[2] = flag ? gripState[2] == PartsHoldState.Rest ? PartsHoldState.Rest : PartsHoldState.Hold : gripState[2] == PartsHoldState.Hold ? PartsHoldState.Free : PartsHoldState.Rest;
+										gripState[2] = flag ? gripState[2] == PartsHoldState.Rest ? PartsHoldState.Rest : PartsHoldState.Hold : gripState[2] == PartsHoldState.Hold ? PartsHoldState.Release : PartsHoldState.Rest;
 								}
 						}
 						break;
@@ -220,7 +220,7 @@ public class PlayerController : MonoBehaviour {
 												holdPoint[3] = null;
 										}
 								}else{
-										gripState[3] = flag ? gripState[3] == PartsHoldState.Rest ? PartsHoldState.Rest : PartsHoldState.Hold : gripState[3] == PartsHoldState.Hold ? PartsHoldState.Free : PartsHoldState.Rest;
+										gripState[3] = flag ? gripState[3] == PartsHoldState.Rest ? PartsHoldState.Rest : PartsHoldState.Hold : gripState[3] == PartsHoldState.Hold ? PartsHoldState.Release : PartsHoldState.Rest;
 								}
 						}
 						break;
@@ -241,10 +241,10 @@ public class PlayerController : MonoBehaviour {
 				grip[1] = false;
 				grip[2] = false;
 				grip[3] = false;
-				gripState[(int)BodyParts.ArmLeft] = PartsHoldState.Release;
-				gripState[(int)BodyParts.ArmRight] = PartsHoldState.Release;
-				gripState[(int)BodyParts.LegLeft] = PartsHoldState.Release;
-				gripState[(int)BodyParts.LegRight] = PartsHoldState.Release;
+				gripState[0] = PartsHoldState.Release;
+				gripState[1] = PartsHoldState.Release;
+				gripState[2] = PartsHoldState.Release;
+				gripState[3] = PartsHoldState.Release;
 				
 				// The fall plays out for 3 seconds before the outcome is decided.
 				yield return new WaitForSeconds(3);
@@ -263,10 +263,10 @@ public class PlayerController : MonoBehaviour {
 										grip[1] = true;
 										grip[2] = true;
 										grip[3] = true;
-										gripState[(int)BodyParts.ArmLeft] = PartsHoldState.Hold;
-										gripState[(int)BodyParts.ArmRight] = PartsHoldState.Hold;
-										gripState[(int)BodyParts.LegLeft] = PartsHoldState.Hold;
-										gripState[(int)BodyParts.LegRight] = PartsHoldState.Hold;
+										gripState[0] = PartsHoldState.Hold;
+										gripState[1] = PartsHoldState.Hold;
+										gripState[2] = PartsHoldState.Hold;
+										gripState[3] = PartsHoldState.Hold;
 										moveState = MoveStyle.FourPoint;
 										Respawn();
 								}else{
@@ -279,10 +279,10 @@ public class PlayerController : MonoBehaviour {
 										grip[1] = true;
 										grip[2] = true;
 										grip[3] = true;
-										gripState[(int)BodyParts.ArmLeft] = PartsHoldState.Hold;
-										gripState[(int)BodyParts.ArmRight] = PartsHoldState.Hold;
-										gripState[(int)BodyParts.LegLeft] = PartsHoldState.Hold;
-										gripState[(int)BodyParts.LegRight] = PartsHoldState.Hold;
+										gripState[0] = PartsHoldState.Hold;
+										gripState[1] = PartsHoldState.Hold;
+										gripState[2] = PartsHoldState.Hold;
+										gripState[3] = PartsHoldState.Hold;
 										moveState = MoveStyle.FourPoint;
 										Respawn();
 								}else{
@@ -296,10 +296,10 @@ public class PlayerController : MonoBehaviour {
 								grip[1] = true;
 								grip[2] = true;
 								grip[3] = true;
-								gripState[(int)BodyParts.ArmLeft] = PartsHoldState.Hold;
-								gripState[(int)BodyParts.ArmRight] = PartsHoldState.Hold;
-								gripState[(int)BodyParts.LegLeft] = PartsHoldState.Hold;
-								gripState[(int)BodyParts.LegRight] = PartsHoldState.Hold;
+								gripState[0] = PartsHoldState.Hold;
+								gripState[1] = PartsHoldState.Hold;
+								gripState[2] = PartsHoldState.Hold;
+								gripState[3] = PartsHoldState.Hold;
 								moveState = MoveStyle.FourPoint;
 								Respawn();
 						}else{
@@ -314,10 +314,10 @@ public class PlayerController : MonoBehaviour {
 		/// </summary>
 		public void Respawn (){
 				print("PlayerController: Respawn");
-				stamina[(int)BodyParts.ArmLeft] = 100f;
-				stamina[(int)BodyParts.ArmRight] = 100f;
-				stamina[(int)BodyParts.LegLeft] = 100f;
-				stamina[(int)BodyParts.LegRight] = 100f;
+				stamina[0] = 100f;
+				stamina[1] = 100f;
+				stamina[2] = 100f;
+				stamina[3] = 100f;
 				gui.TouchControllerActive();
 				GetComponent<TouchController>().RestartCharactor();
 				GameObject.Find("PlayerAvatar").transform.position = Vector3.zero;
@@ -361,19 +361,19 @@ public class PlayerController : MonoBehaviour {
 				switch(partsType){
 				case BodyParts.ArmLeft:
 						ik.SetRestAnimation(BodyParts.ArmLeft, false);
-						gripState[(int)BodyParts.ArmLeft] = PartsHoldState.Rest;
+						gripState[0] = PartsHoldState.Rest;
 						break;
 				case BodyParts.ArmRight:
 						ik.SetRestAnimation(BodyParts.ArmRight, false);
-						gripState[(int)BodyParts.ArmRight] = PartsHoldState.Rest;
+						gripState[1] = PartsHoldState.Rest;
 						break;
 				case BodyParts.LegLeft:
 						ik.SetRestAnimation(BodyParts.LegLeft, false);
-						gripState[(int)BodyParts.LegLeft] = PartsHoldState.Rest;
+						gripState[2] = PartsHoldState.Rest;
 						break;
 				case BodyParts.LegRight:
 						ik.SetRestAnimation(BodyParts.LegRight, false);
-						gripState[(int)BodyParts.LegRight] = PartsHoldState.Rest;
+						gripState[3] = PartsHoldState.Rest;
 						break;
 
 				}
@@ -385,27 +385,27 @@ public class PlayerController : MonoBehaviour {
 		public void ChangeState(BodyParts partsType){
 				switch(partsType){
 				case BodyParts.ArmLeft:
-						if(gripState[(int)BodyParts.ArmLeft] != PartsHoldState.Numbness){
+						if(gripState[0] != PartsHoldState.Numbness){
 								ik.SetRestAnimation(BodyParts.ArmLeft, true);
-								gripState[(int)BodyParts.ArmLeft] = PartsHoldState.Rest;
+								gripState[0] = PartsHoldState.Rest;
 						}
 						break;
 				case BodyParts.ArmRight:
-						if(gripState[(int)BodyParts.ArmRight] != PartsHoldState.Numbness){
+						if(gripState[1] != PartsHoldState.Numbness){
 								ik.SetRestAnimation(BodyParts.ArmRight, true);
-								gripState[(int)BodyParts.ArmRight] = PartsHoldState.Rest;
+								gripState[1] = PartsHoldState.Rest;
 						}
 						break;
 				case BodyParts.LegLeft:
-						if(gripState[(int)BodyParts.LegLeft] != PartsHoldState.Numbness){
+						if(gripState[2] != PartsHoldState.Numbness){
 								ik.SetRestAnimation(BodyParts.LegLeft, true);
-								gripState[(int)BodyParts.LegLeft] = PartsHoldState.Rest;
+								gripState[2] = PartsHoldState.Rest;
 						}
 						break;
 				case BodyParts.LegRight:
-						if(gripState[(int)BodyParts.LegRight] != PartsHoldState.Numbness){
+						if(gripState[3] != PartsHoldState.Numbness){
 								ik.SetRestAnimation(BodyParts.LegRight, true);
-								gripState[(int)BodyParts.LegRight] = PartsHoldState.Rest;
+								gripState[3] = PartsHoldState.Rest;
 						}
 						break;
 				}

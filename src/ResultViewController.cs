@@ -54,7 +54,7 @@ public class ResultViewController : MonoBehaviour {
 				labelResultData[6].text = string.Format("{0:00}:{1:00}:{2:00} {3:00}" ,System.Math.Floor(resultTimer / 3600),System.Math.Floor(resultTimer / 60),System.Math.Floor(resultTimer % 60), ((resultTimer % 1) * 100));
 
 				// Marked as best when the time is no longer than the stored PlayerPrefs time.
-				if(scoreKeeper.goalCheck && resultTimer <= PlayerPrefs.GetFloat("timeTrainingGym_" + MonoSingleton<MasterController>.instance.stageLevel)){
+				if(scoreKeeper.goalCheck && resultTimer <= PlayerPrefs.GetFloat("timeTraining_" + MonoSingleton<MasterController>.instance.stageLevel)){
 					labelResultData[7].text = "[FF0000]Best Record[FFFFFF]";
 				}
 				// A first clear always counts as a best record.
@@ -205,19 +205,19 @@ public class ResultViewController : MonoBehaviour {
 			}else if(MonoSingleton<MasterController>.instance.stageId == StageID.WoodSplitting && MonoSingleton<MasterController>.instance.stageLevel == 0){
 				if(scoreKeeper.clearRank == "S"){
 					labelResultData[4].text = "Rank S";
-					labelResultData[5].text = TextTable.text[98, (int)MonoSingleton<OptionSetting>.instance.language].ToString() + " 360";
+					labelResultData[5].text = TextTable.text[98, (int)MonoSingleton<OptionSetting>.instance.language].ToString() + " 600";
 					MonoSingleton<PlayData>.instance.playMoney += 600;
 				}else if(scoreKeeper.clearRank == "A"){
 					labelResultData[4].text = "Rank A";
-					labelResultData[5].text = TextTable.text[98, (int)MonoSingleton<OptionSetting>.instance.language].ToString() + " 180";
+					labelResultData[5].text = TextTable.text[98, (int)MonoSingleton<OptionSetting>.instance.language].ToString() + " 360";
 					MonoSingleton<PlayData>.instance.playMoney += 360;
 				}else if(scoreKeeper.clearRank == "B"){
 					labelResultData[4].text = "Rank B";
-					labelResultData[5].text = TextTable.text[98, (int)MonoSingleton<OptionSetting>.instance.language].ToString() + " 120";
+					labelResultData[5].text = TextTable.text[98, (int)MonoSingleton<OptionSetting>.instance.language].ToString() + " 240";
 					MonoSingleton<PlayData>.instance.playMoney += 240;
 				}else if(scoreKeeper.clearRank == "C"){
 					labelResultData[4].text = "Rank C";
-					labelResultData[5].text = TextTable.text[98, (int)MonoSingleton<OptionSetting>.instance.language].ToString() + " 60";
+					labelResultData[5].text = TextTable.text[98, (int)MonoSingleton<OptionSetting>.instance.language].ToString() + " 120";
 					MonoSingleton<PlayData>.instance.playMoney += 120;
 				}
 			}

@@ -10,7 +10,7 @@ public class SoundEffect : MonoBehaviour {
 		audioSource = GetComponent<AudioSource>();
 		seType = _type;
 		switch(seType){
-		case SeType.wall:
+		case SeType.SeGrip:
 			clip = (AudioClip)Resources.Load( "CollisionWall", typeof(AudioClip));
 			audioSource.pitch = 3f;
 			break;

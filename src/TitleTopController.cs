@@ -310,7 +310,7 @@ public class TitleTopController : MonoBehaviour {
 								//新規ユーザー登録処理完了
 
 								if(signupStatus == 1){
-									if(MonoSingleton<MasterController>.instance.userInfo.userType == UserInfo.USER_TYPE.FIRST){
+									if(MonoSingleton<MasterController>.instance.userInfo.userType == UserInfo.USER_TYPE.INSTALL){
 										MonoSingleton<MasterController>.instance.userInfo.version = 2.25f;
 										MonoSingleton<MasterController>.instance.userInfo.userName = acc[0].inputtedName;
 										MonoSingleton<MasterController>.instance.userInfo.userPass = acc[1].inputtedName;

@@ -459,7 +459,7 @@ public class TouchController : MonoBehaviour {
 					// Releasing a limb in Grip turns it into Hold and reports the hold's id to
 					// ScoreKeeper, only if a holdPoint is recorded. Any other state goes to
 					// PlayerController.ChangeState.
-					touchtmp = interfaceTouch[i].GetComponent<TouchInterface>();
+					TouchInterface touchtmp = interfaceTouch[i].GetComponent<TouchInterface>();
 					touchtmp.RemovePosition();
 					touchtmp.isDrag = false;
 
@@ -708,7 +708,7 @@ public class TouchController : MonoBehaviour {
 				// the hands' midpoint. Hands 0.5 apart leave 0.5.
 				float limitDist = 0.75f - Vector3.Distance(centerPos, posArmLeg[0]);
 				if(Vector3.Distance(centerPos, hitPos) >= limitDist){
-					setPos = Vector3.Lerp(centerPos, hitPos, limitDist);
+					setPos = Vector3.Lerp(centerPos, hitPos, limitDist/Vector3.Distance(centerPos, hitPos));
 				}
 				// Hanging from both hands only, the body stays between 0.1 and 0.72 below the
 				// higher hand.

@@ -77,8 +77,8 @@ public class UiGripState : MonoBehaviour
 	//표시 갱신
    	void Update()
   	{	
-	  // Gauges refresh only while pause is true; with pause false they keep their last fill.
-	  if(MonoSingleton<MasterController>.instance.pause == true)
+	  // Gauges follow stamina while playing; while paused they keep their last fill.
+	  if(MonoSingleton<MasterController>.instance.pause == false)
 	   {
 		   //스태미아를 0~1로 변환한다. (100으로 나눈다.)
 		   topStaminaGauge[0].fillAmount = playerController.stamina[0] / 100f;

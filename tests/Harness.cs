@@ -1,0 +1,70 @@
+// Test helper: the game-data server stand-in in-process, a fresh engine and prefs file per game.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Player;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior (DisableTestParallelization = true)]
+
+namespace Tests
+{
+	public class Harness : IDisposable
+	{
+		static readonly GameServer.Server server = GameServer.Server.Start ();
+		public readonly string Prefs = Path.Combine (Path.GetTempPath (), "prefs-" + Guid.NewGuid () + ".json");
+		public readonly List<string> Log = new List<string> ();
+		public Game Game;
+
+		public static string ServerUrl { get { return server.Url; } }
+
+		/// <summary>Starts the game from scene 0 with the prefs that setPrefs writes (none: a new install).</summary>
+		public Game Start (Action setPrefs = null)
+		{
+			if (setPrefs != null) {
+				EngineHost.Reset ();
+				PlayerPrefs.FilePath = Prefs;
+				setPrefs ();
+				PlayerPrefs.Save ();
+			}
+			return Restart ();
+		}
+
+		/// <summary>Starts the game again on the same prefs file, as a person reopening the app.</summary>
+		public Game Restart ()
+		{
+			Kayac.Lobi.SDK.LobiCoreBridge.Reset ();
+			EngineHost.Log = Log.Add;
+			Game = new Game (server.Url, Prefs);
+			return Game;
+		}
+
+		public List<string> Run (params string[] lines)
+		{
+			var output = new List<string> ();
+			foreach (string line in lines)
+				output.AddRange (Game.Run (line) ?? new List<string> ());
+			return output;
+		}
+
+		/// <summary>Text of the active label whose path ends so, or null.</summary>
+		public static string Label (string path)
+		{
+			GameObject o = Game.FindObject (path);
+			return o == null ? null : o.GetComponent<UILabel> ().text;
+		}
+
+		public static bool Active (string path)
+		{
+			return Game.FindObject (path) != null;
+		}
+
+		public void Dispose ()
+		{
+			EngineHost.Reset ();
+			EngineHost.Log = Console.WriteLine;
+			File.Delete (Prefs);
+		}
+	}
+}
