@@ -9,7 +9,8 @@ public class SceneController : MonoBehaviour
 
 
 	/// <summary>
-	/// LevelLoader is added only for the main level, after sceneStatus is recorded.
+	/// LevelLoader is added only for the main level, after sceneStatus is recorded; the level stays paused
+	/// until GameStart.
 	/// </summary>
 	void Awake()
 	{
@@ -21,6 +22,7 @@ public class SceneController : MonoBehaviour
 		MonoSingleton<MasterController>.instance.sceneStatus = sceneStatus;
 		if(MonoSingleton<MasterController>.instance.sceneStatus == SceneStatus.MainLevel)
 		{
+			MonoSingleton<MasterController>.instance.pause = true;
 			gameObject.AddComponent<LevelLoader>();
 		}
 	}

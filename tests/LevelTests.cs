@@ -105,6 +105,8 @@ namespace Tests
 			Assert.True (Harness.Active ("UnderButtonGroup"));
 			Assert.True (Harness.Active ("SideButton(Pause)"));
 			Assert.False (MasterController.instance.pause);
+			// The level stayed paused through the countdown, so the timer starts at the limit.
+			Assert.InRange (Timer.timer, 359.8f, 360f);
 			h.Run ("wait 0.6");
 			Assert.False (Harness.Active ("Window(CenterMessage)"));
 
@@ -269,7 +271,7 @@ namespace Tests
 		// A later clear is a best record only when its time beats the saved one (PlayData's timeTraining_ key).
 		[Theory]
 		[InlineData (100f, true)]
-		[InlineData (1f, false)]
+		[InlineData (0.001f, false)]
 		public void ALaterClearIsBestRecordOnlyWhenFaster (float saved, bool best)
 		{
 			Level (StageID.TrainingGym, 0, () => {

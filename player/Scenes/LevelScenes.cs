@@ -178,13 +178,15 @@ namespace Player
 			GameObject spine = Kit.Obj ("DEF-spine", hips, new Vector3 (0, 0.2f, 0));
 			Kit.Obj ("DEF-neck", spine, new Vector3 (0, 0.15f, 0));
 			GameObject forearmL = Kit.Obj ("DEF-forearm_L", spine, new Vector3 (-0.2f, 0.02f, 0.05f));
-			Kit.Obj ("DEF-hand_L", forearmL, new Vector3 (-0.05f, 0, 0.05f));
 			GameObject forearmR = Kit.Obj ("DEF-forearm_R", spine, new Vector3 (0.2f, 0.02f, 0.05f));
-			Kit.Obj ("DEF-hand_R", forearmR, new Vector3 (0.05f, 0, 0.05f));
 			GameObject shinL = Kit.Obj ("DEF-shin_L", hips, new Vector3 (-0.15f, -0.5f, 0.05f));
-			Kit.Obj ("DEF-toe_L", shinL, new Vector3 (-0.03f, -0.48f, 0.05f));
 			GameObject shinR = Kit.Obj ("DEF-shin_R", hips, new Vector3 (0.15f, -0.5f, 0.05f));
-			Kit.Obj ("DEF-toe_R", shinR, new Vector3 (0.03f, -0.48f, 0.05f));
+			// The avatar's bone map: the hips follow the body, the hand and toe bones their IK goals.
+			animator.hips = hips.transform;
+			animator.goalBones [AvatarIKGoal.LeftHand] = Kit.Obj ("DEF-hand_L", forearmL, new Vector3 (-0.05f, 0, 0.05f)).transform;
+			animator.goalBones [AvatarIKGoal.RightHand] = Kit.Obj ("DEF-hand_R", forearmR, new Vector3 (0.05f, 0, 0.05f)).transform;
+			animator.goalBones [AvatarIKGoal.LeftFoot] = Kit.Obj ("DEF-toe_L", shinL, new Vector3 (-0.03f, -0.48f, 0.05f)).transform;
+			animator.goalBones [AvatarIKGoal.RightFoot] = Kit.Obj ("DEF-toe_R", shinR, new Vector3 (0.03f, -0.48f, 0.05f)).transform;
 
 			// The dragged foot's IK target turns toward these, a little inside and above the toes.
 			Kit.Obj ("ToeTargetLeft", avatar, new Vector3 (-0.05f, 0.4f, 0.3f));

@@ -41,6 +41,19 @@ namespace UnityEngine
 		public float GetLookAtWeight () { return lookWeights [0]; }
 		public Vector3 GetLookAtPosition () { return lookAt ?? transform.position; }
 
+		// The avatar's bones, as Unity's avatar asset maps them. After the IK pass the hips take the body
+		// position and each limb's end bone its goal once that goal has weight, as the animation system poses them.
+		public Transform hips;
+		public readonly Dictionary<AvatarIKGoal, Transform> goalBones = new Dictionary<AvatarIKGoal, Transform> ();
+
+		internal void ApplyPose ()
+		{
+			if (hips != null && body.HasValue) hips.position = body.Value;
+			foreach (KeyValuePair<AvatarIKGoal, Transform> pair in goalBones)
+				if (pair.Value != null && GetIKPositionWeight (pair.Key) > 0f && ikPos.ContainsKey (pair.Key))
+					pair.Value.position = ikPos [pair.Key];
+		}
+
 		public void SetBool (string name, bool value) { bools [name] = value; }
 		public bool GetBool (string name) { bool b; return bools.TryGetValue (name, out b) && b; }
 

@@ -293,6 +293,7 @@ namespace UnityEngine
 					if (c is MonoBehaviour && Live ((MonoBehaviour)c)) Call ((MonoBehaviour)c, "OnAnimatorMove");
 				foreach (Component c in g.components.ToArray ())
 					if (c is MonoBehaviour && Live ((MonoBehaviour)c)) Call ((MonoBehaviour)c, "OnAnimatorIK", 0);
+				an.ApplyPose ();
 			}
 		}
 
