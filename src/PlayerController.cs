@@ -330,6 +330,7 @@ public class PlayerController : MonoBehaviour {
 				gripState[1] = PartsHoldState.Hold;
 				gripState[2] = PartsHoldState.Hold;
 				gripState[3] = PartsHoldState.Hold;
+				gui.GripStateChange();
 		}
 	public void UpdateStatus (){
 				// With fallFree set this returns before moveState and the GUI are refreshed.

@@ -60,6 +60,17 @@ namespace Tests
 			return Game.FindObject (path) != null;
 		}
 
+		/// <summary>An account made on the server directly (signup.php), as an earlier install would have; gives its guid.</summary>
+		public static string Account (string name, string pass)
+		{
+			using (var client = new System.Net.Http.HttpClient ()) {
+				var form = new System.Net.Http.FormUrlEncodedContent (new Dictionary<string, string> { { "name", name }, { "pass", pass } });
+				string reply = client.PostAsync (server.Url + "/data/signup.php", form).Result.Content.ReadAsStringAsync ().Result;
+				using (var doc = System.Text.Json.JsonDocument.Parse (reply))
+					return doc.RootElement.GetProperty ("guid").GetString ();
+			}
+		}
+
 		public void Dispose ()
 		{
 			EngineHost.Reset ();

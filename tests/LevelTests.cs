@@ -54,21 +54,11 @@ namespace Tests
 				h.Run ("wait 3.6");
 		}
 
-		// An account made on the server directly; gives its guid.
-		static string Account (string name, string pass)
-		{
-			using (HttpClient client = new HttpClient ()) {
-				var form = new FormUrlEncodedContent (new Dictionary<string, string> { { "name", name }, { "pass", pass } });
-				string reply = client.PostAsync (Harness.ServerUrl + "/data/signup.php", form).Result.Content.ReadAsStringAsync ().Result;
-				using (JsonDocument doc = JsonDocument.Parse (reply))
-					return doc.RootElement.GetProperty ("guid").GetString ();
-			}
-		}
 
 		[Fact]
 		public void J16_ChoosingTrainingLevel1LoadsTheLevelCountsDownAndStartsTheTimer ()
 		{
-			string guid = Account ("Climber", "pw1");
+			string guid = Harness.Account ("Climber", "pw1");
 			h.Start (() => {
 				PlayerPrefs.SetFloat ("version", 2.25f);
 				PlayerPrefs.SetString ("guid", guid);

@@ -22,16 +22,6 @@ namespace Tests
 			h.Dispose ();
 		}
 
-		// An account made on the server directly (signup.php); gives its guid.
-		static string Account (string name, string pass)
-		{
-			using (HttpClient client = new HttpClient ()) {
-				var form = new FormUrlEncodedContent (new Dictionary<string, string> { { "name", name }, { "pass", pass } });
-				string reply = client.PostAsync (Harness.ServerUrl + "/data/signup.php", form).Result.Content.ReadAsStringAsync ().Result;
-				using (JsonDocument doc = JsonDocument.Parse (reply))
-					return doc.RootElement.GetProperty ("guid").GetString ();
-			}
-		}
 
 		static JsonElement Data (string key)
 		{
@@ -45,7 +35,7 @@ namespace Tests
 		/// </summary>
 		void Open (string titleButton, int money = 3000, Action saved = null)
 		{
-			guid = Account ("Hana", "pw");
+			guid = Harness.Account ("Hana", "pw");
 			h.Start (() => {
 				PlayerPrefs.SetFloat ("version", 2.25f);
 				PlayerPrefs.SetString ("guid", guid);

@@ -31,16 +31,6 @@ namespace Tests
 				return doc.RootElement.GetProperty (key).GetString ();
 		}
 
-		// An account made on the server directly, as an earlier install would have; gives its guid.
-		static string Account (string name, string pass)
-		{
-			using (HttpClient client = new HttpClient ()) {
-				var form = new FormUrlEncodedContent (new Dictionary<string, string> { { "name", name }, { "pass", pass } });
-				string reply = client.PostAsync (Harness.ServerUrl + "/data/signup.php", form).Result.Content.ReadAsStringAsync ().Result;
-				using (JsonDocument doc = JsonDocument.Parse (reply))
-					return doc.RootElement.GetProperty ("guid").GetString ();
-			}
-		}
 
 		// Prefs of a 2.25 user with this account.
 		static Action Saved (string guid, string pass)
@@ -165,7 +155,7 @@ namespace Tests
 		[Fact]
 		public void J4_WrongStoredPasswordFailsToLoginScreenThenTypedLoginReachesTitleMenu ()
 		{
-			string guid = Account ("Kai", "right");
+			string guid = Harness.Account ("Kai", "right");
 			h.Start (Saved (guid, "wrong"));
 			h.Run ("wait 6");
 			Assert.Equal ("USERINFO\n呼び出しに失敗", Harness.Label ("Label(Response)"));
@@ -212,7 +202,7 @@ namespace Tests
 		[Fact]
 		public void J6_TitleMenuButtonsLoadTheirScenesOfficialSiteAndBackToTopSaves ()
 		{
-			h.Start (Saved (Account ("Mio", "pw"), "pw"));
+			h.Start (Saved (Harness.Account ("Mio", "pw"), "pw"));
 			h.Run ("wait 9");
 			Assert.Equal (Data ("news"), News);
 			h.Run ("tap Button(OfficialWeb)");
@@ -239,7 +229,7 @@ namespace Tests
 		[Fact]
 		public void J7_RankingSignUpStoresIdsConfirmsNameShowsRankingAndOpensNameWindow ()
 		{
-			h.Start (Saved (Account ("Ren", "pw"), "pw"));
+			h.Start (Saved (Harness.Account ("Ren", "pw"), "pw"));
 			h.Run ("wait 1");
 			Assert.False (string.IsNullOrEmpty (PlayerPrefs.GetString ("exid")));
 			Assert.False (string.IsNullOrEmpty (PlayerPrefs.GetString ("iv")));

@@ -42,7 +42,8 @@ namespace UnityEngine
 		public Vector3 GetLookAtPosition () { return lookAt ?? transform.position; }
 
 		// The avatar's bones, as Unity's avatar asset maps them. After the IK pass the hips take the body
-		// position and each limb's end bone its goal once that goal has weight, as the animation system poses them.
+		// position and each limb's end bone its goal once that goal has weight; bones keep their lengths, so
+		// the end bone's parent is moved to bring it there.
 		public Transform hips;
 		public readonly Dictionary<AvatarIKGoal, Transform> goalBones = new Dictionary<AvatarIKGoal, Transform> ();
 
@@ -51,7 +52,7 @@ namespace UnityEngine
 			if (hips != null && body.HasValue) hips.position = body.Value;
 			foreach (KeyValuePair<AvatarIKGoal, Transform> pair in goalBones)
 				if (pair.Value != null && GetIKPositionWeight (pair.Key) > 0f && ikPos.ContainsKey (pair.Key))
-					pair.Value.position = ikPos [pair.Key];
+					(pair.Value.parent ?? pair.Value).position += ikPos [pair.Key] - pair.Value.position;
 		}
 
 		public void SetBool (string name, bool value) { bools [name] = value; }
