@@ -11,9 +11,13 @@ namespace Player
 			// but its MasterController.Start runs the title's start-up again).
 			// First: MasterController.Start reads the saved play data (ids too) before LobiController.Start registers.
 			Kit.Obj ("MasterController").AddComponent<MasterController> ();
-			Kit.Obj ("PlayData").AddComponent<PlayData> ();
+			GameObject playData = Kit.Obj ("PlayData");
+			playData.AddComponent<PlayData> ();
+			playData.AddComponent<Inventory> ();
 			Kit.Obj ("OptionSetting").AddComponent<OptionSetting> ();
-			Kit.Obj ("Localizer").AddComponent<Localizer> ();
+			GameObject localizer = Kit.Obj ("Localizer");
+			localizer.AddComponent<Localizer> ();
+			localizer.AddComponent<TextTable> ();
 
 			// LobiController before TitleTopController: its Start finds anchors that TitleTopController.Start hides.
 			GameObject controller = Kit.Obj ("SceneController");
