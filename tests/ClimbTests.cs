@@ -24,15 +24,11 @@ namespace Tests
 		static string Center { get { return Harness.Label ("Window(CenterMessage)/Label(CenterMessage)"); } }
 		static readonly string[] Limbs = { "ArmLeft", "ArmRight", "LegLeft", "LegRight" };
 
-		/// <summary>A game with these prefs and its initial data, then the level started (as LevelTests does) up to START.</summary>
+		/// <summary>The level started (Harness.StartLevel) and played up to START.</summary>
 		void Level (StageID stage, int level, Action prefs = null)
 		{
-			h.Start (prefs);
-			h.Run ("wait 6");
-			MasterController.instance.stageId = stage;
-			MasterController.instance.stageLevel = level;
-			Application.LoadLevel (2);
-			h.Run ("wait 3.8");
+			h.StartLevel (stage, level, prefs);
+			h.Run ("wait 3.6");
 			Assert.False (MasterController.instance.pause);
 		}
 

@@ -60,6 +60,21 @@ namespace Tests
 			return Game.FindObject (path) != null;
 		}
 
+		/// <summary>
+		/// A started game with its initial data, then the chosen level loaded as ButtonStageSelect does; its
+		/// countdown has begun.
+		/// </summary>
+		public void StartLevel (StageID stage, int level, Action setPrefs = null)
+		{
+			Start (setPrefs);
+			Run ("wait 6");
+			Assert.True (MasterController.instance.initial_load_flag);
+			MasterController.instance.stageId = stage;
+			MasterController.instance.stageLevel = level;
+			Application.LoadLevel (2);
+			Run ("wait 0.2");
+		}
+
 		/// <summary>An account made on the server directly (signup.php), as an earlier install would have; gives its guid.</summary>
 		public static string Account (string name, string pass)
 		{

@@ -42,13 +42,7 @@ namespace Tests
 		/// </summary>
 		void Level (StageID stage, int level, Action prefs = null, bool toStart = true)
 		{
-			h.Start (prefs);
-			h.Run ("wait 6");
-			Assert.True (MasterController.instance.initial_load_flag);
-			MasterController.instance.stageId = stage;
-			MasterController.instance.stageLevel = level;
-			Application.LoadLevel (2);
-			h.Run ("wait 0.2");
+			h.StartLevel (stage, level, prefs);
 			Assert.Equal ("3", Center);
 			if (toStart)
 				h.Run ("wait 3.6");

@@ -306,20 +306,6 @@ namespace GameServer
 			}
 		}
 
-		// Gives back the userid an encode.php reply was made from, or null when it was not made here.
-		public string Decode(string exid, string iv)
-		{
-			try {
-				using (Aes aes = Aes.Create()) {
-					aes.Key = aesKey;
-					byte[] plain = aes.DecryptCbc(Convert.FromBase64String(exid), Convert.FromBase64String(iv), PaddingMode.PKCS7);
-					return Encoding.UTF8.GetString(plain);
-				}
-			} catch (Exception) {
-				return null;
-			}
-		}
-
 		static object Result(string code)
 		{
 			Dictionary<string, string> item = new Dictionary<string, string>();
@@ -328,7 +314,7 @@ namespace GameServer
 		}
 
 		//---------------------------------------------------------------
-		// Form fields: the query string, then an urlencoded (or multipart) body.
+		// Form fields: the query string, then an urlencoded body.
 
 		static string Field(Dictionary<string, string> f, string key)
 		{
@@ -351,12 +337,7 @@ namespace GameServer
 				request.InputStream.CopyTo(ms);
 				body = ms.ToArray();
 			}
-			string contentType = request.ContentType ?? "";
-			if (contentType.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase)) {
-				ParseMultipart(body, contentType, fields);
-			} else {
-				ParseUrlEncoded(Encoding.UTF8.GetString(body), fields);
-			}
+			ParseUrlEncoded(Encoding.UTF8.GetString(body), fields);
 			return fields;
 		}
 
@@ -369,42 +350,6 @@ namespace GameServer
 				int eq = pair.IndexOf('=');
 				string key = WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
 				string value = eq < 0 ? "" : WebUtility.UrlDecode(pair.Substring(eq + 1));
-				fields[key] = value;
-			}
-		}
-
-		static void ParseMultipart(byte[] body, string contentType, Dictionary<string, string> fields)
-		{
-			int b = contentType.IndexOf("boundary=", StringComparison.OrdinalIgnoreCase);
-			if (b < 0) {
-				return;
-			}
-			string boundary = contentType.Substring(b + 9).Split(';')[0].Trim().Trim('"');
-			string text = Encoding.UTF8.GetString(body);
-			foreach (string part in text.Split("--" + boundary)) {
-				int headerEnd = part.IndexOf("\r\n\r\n", StringComparison.Ordinal);
-				if (headerEnd < 0) {
-					continue;
-				}
-				string key = null;
-				foreach (string line in part.Substring(0, headerEnd).Split("\r\n")) {
-					if (!line.StartsWith("Content-Disposition:", StringComparison.OrdinalIgnoreCase)) {
-						continue;
-					}
-					foreach (string param in line.Split(';')) {
-						string t = param.Trim();
-						if (t.StartsWith("name=", StringComparison.OrdinalIgnoreCase)) {
-							key = t.Substring(5).Trim('"');
-						}
-					}
-				}
-				if (key == null) {
-					continue;
-				}
-				string value = part.Substring(headerEnd + 4);
-				if (value.EndsWith("\r\n")) {
-					value = value.Substring(0, value.Length - 2);
-				}
 				fields[key] = value;
 			}
 		}

@@ -9,10 +9,7 @@ namespace UnityEngine
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
 		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
 		public float depth { get; set; }
-		public int cullingMask { get; set; } = -1;
-		public Color backgroundColor { get; set; }
 		public Rect rect { get; set; } = new Rect (0, 0, 1, 1);
 
 		// The first active, enabled camera on an object tagged "MainCamera".
@@ -28,8 +25,6 @@ namespace UnityEngine
 		}
 
 		public Rect pixelRect { get { Rect r = rect; return new Rect (r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); } }
-		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
 		public float aspect { get { Rect p = pixelRect; return p.height > 0 ? p.width / p.height : 1f; } }
 
 		float HalfHeight { get { return orthographic ? orthographicSize : (float)Math.Tan (fieldOfView * 0.5f * Mathf.Deg2Rad); } }

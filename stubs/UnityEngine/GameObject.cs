@@ -27,15 +27,9 @@ namespace UnityEngine
 			if (!isAsset) EngineHost.objects.Add (this);
 		}
 
-		public GameObject (string name, params Type[] components) : this (name)
-		{
-			foreach (Type t in components) AddComponent (t);
-		}
-
 		public Transform transform { get { Alive (); return tr; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return tagName; } set { tagName = value; } }
-		public bool CompareTag (string t) { return tagName == t; }
 
 		public bool activeSelf { get { return activeSelfFlag; } }
 		public bool activeInHierarchy {
@@ -53,8 +47,6 @@ namespace UnityEngine
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody> (); } }
 		public Camera camera { get { return GetComponent<Camera> (); } }
-		public Renderer renderer { get { return GetComponent<Renderer> (); } }
-		public Collider collider { get { return GetComponent<Collider> (); } }
 
 		public T AddComponent<T> () where T : Component { return (T)AddComponent (typeof(T)); }
 
@@ -86,45 +78,12 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent (Type type) { Alive (); return Find (type); }
-
 		public T GetComponent<T> ()
 		{
 			Alive ();
 			foreach (Component c in components)
 				if (!c.destroyed && c is T) return (T)(object)c;
 			return default(T);
-		}
-
-		public T[] GetComponents<T> ()
-		{
-			List<T> list = new List<T> ();
-			foreach (Component c in components)
-				if (!c.destroyed && c is T) list.Add ((T)(object)c);
-			return list.ToArray ();
-		}
-
-		public Component[] GetComponents (Type type)
-		{
-			List<Component> list = new List<Component> ();
-			foreach (Component c in components)
-				if (!c.destroyed && type.IsInstanceOfType (c)) list.Add (c);
-			return list.ToArray ();
-		}
-
-		public T GetComponentInChildren<T> ()
-		{
-			T[] all = GetComponentsInChildren<T> (false);
-			return all.Length > 0 ? all [0] : default(T);
-		}
-
-		public T[] GetComponentsInChildren<T> (bool includeInactive = false)
-		{
-			List<GameObject> objs = new List<GameObject> ();
-			EngineHost.Collect (this, objs, !includeInactive);
-			List<T> list = new List<T> ();
-			foreach (GameObject g in objs) list.AddRange (g.GetComponents<T> ());
-			return list.ToArray ();
 		}
 
 		// Calls the method on every MonoBehaviour of an active object (private too, 0 or 1 parameter).
@@ -179,12 +138,6 @@ namespace UnityEngine
 			foreach (GameObject g in EngineHost.AllObjects)
 				if (g.activeInHierarchy && g.tagName == tag) list.Add (g);
 			return list.ToArray ();
-		}
-
-		public static GameObject FindWithTag (string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag (tag);
-			return all.Length > 0 ? all [0] : null;
 		}
 
 		public static GameObject CreatePrimitive (PrimitiveType type)

@@ -10,8 +10,6 @@ namespace UnityEngine
 		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
 		public Vector2 deltaPosition { get; internal set; }
-		public float deltaTime { get; internal set; }
-		public int tapCount { get; internal set; }
 		public TouchPhase phase { get; internal set; }
 	}
 
@@ -23,13 +21,11 @@ namespace UnityEngine
 
 		public static int touchCount { get { return current.Count; } }
 		public static Touch GetTouch (int index) { return current [index]; }
-		public static Touch[] touches { get { return current.ToArray (); } }
 		public static Vector3 acceleration { get; internal set; }
-		public static bool multiTouchEnabled { get; set; } = true;
 
 		internal static void Queue (int fingerId, TouchPhase phase, Vector2 pos)
 		{
-			pending.Add (new Touch { fingerId = fingerId, phase = phase, position = pos, tapCount = 1 });
+			pending.Add (new Touch { fingerId = fingerId, phase = phase, position = pos });
 		}
 
 		// Last frame's Began/Moved become Stationary, Ended ones drop; then one queued event per finger comes in.
@@ -56,7 +52,6 @@ namespace UnityEngine
 				pending.RemoveAt (i);
 				Vector2 last;
 				t.deltaPosition = t.phase != TouchPhase.Began && lastPos.TryGetValue (t.fingerId, out last) ? t.position - last : Vector2.zero;
-				t.deltaTime = Time.deltaTime;
 				lastPos [t.fingerId] = t.position;
 				int idx = current.FindIndex (c => c.fingerId == t.fingerId);
 				if (idx >= 0) current [idx] = t;
@@ -73,7 +68,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
+	public enum TouchScreenKeyboardType { Default }
 
 	// EngineHost.Type types into the last keyboard opened and closes it.
 	public class TouchScreenKeyboard
@@ -82,15 +77,10 @@ namespace UnityEngine
 
 		public string text { get; set; }
 		public bool done { get; private set; }
-		public bool active { get; set; }
-		public bool wasCanceled { get { return false; } }
-		public TouchScreenKeyboardType type { get; private set; }
-		public bool secure { get; private set; }
-		public static bool hideInput { get; set; }
 
 		public static TouchScreenKeyboard Open (string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default, bool autocorrection = true, bool multiline = false, bool secure = false)
 		{
-			last = new TouchScreenKeyboard { text = text ?? "", type = keyboardType, secure = secure, active = true };
+			last = new TouchScreenKeyboard { text = text ?? "" };
 			return last;
 		}
 
@@ -99,7 +89,6 @@ namespace UnityEngine
 			if (last == null || last.done) return false;
 			last.text = s;
 			last.done = true;
-			last.active = false;
 			return true;
 		}
 	}

@@ -71,7 +71,6 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		internal AudioClip () { }
-		public float length { get { return 0f; } }
 	}
 
 	// Play marks it playing; nothing is heard.
@@ -79,16 +78,9 @@ namespace UnityEngine
 	{
 		public AudioClip clip { get; set; }
 		public float pitch { get; set; } = 1f;
-		public float volume { get; set; } = 1f;
-		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public bool isPlaying { get; private set; }
 
 		public void Play () { isPlaying = true; }
-		public void Stop () { isPlaying = false; }
-		public void Pause () { isPlaying = false; }
-		public void PlayOneShot (AudioClip clip, float volumeScale = 1f) { }
 	}
 
 	public class Shader : Object
@@ -128,35 +120,22 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Material (Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
-		public Material (Material source)
-		{
-			shader = source.shader;
-			mainTexture = source.mainTexture;
-			color = source.color;
-			name = source.name;
-		}
 
 		public Shader shader { get; set; }
 		public Texture mainTexture { get; set; }
-		public Color color { get; set; } = Color.white;
 	}
 
 	public class Renderer : Component
 	{
-		Material shared, instance;
-
-		public bool enabled { get; set; } = true;
+		Material instance;
 
 		// An own copy is made on first access, as Unity does.
 		public Material material {
 			get {
-				if (instance == null) instance = shared != null ? new Material (shared) { name = shared.name + " (Instance)" } : new Material (Shader.Find ("Diffuse"));
+				if (instance == null) instance = new Material (Shader.Find ("Diffuse"));
 				return instance;
 			}
-			set { instance = value; }
 		}
-
-		public Material sharedMaterial { get { return instance ?? shared; } set { shared = value; instance = null; } }
 	}
 
 	public class MeshRenderer : Renderer
@@ -178,8 +157,6 @@ namespace UnityEngine
 			if (systemTypeInstance == typeof(AudioClip)) return new AudioClip { name = path.Substring (path.LastIndexOf ('/') + 1) };
 			return null;
 		}
-
-		public static T Load<T> (string path) where T : Object { return Load (path, typeof(T)) as T; }
 	}
 
 	public enum SystemLanguage

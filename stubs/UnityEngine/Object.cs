@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal bool destroyed;
 
 		public virtual string name { get { return objName; } set { objName = value; } }
-		public int GetInstanceID () { return id; }
 
 		// A destroyed object compares equal to null, as in Unity.
 		internal static bool IsNull (Object o) { return (object)o == null || o.destroyed; }
@@ -56,7 +55,6 @@ namespace UnityEngine
 		{
 			if (!IsNull (obj) && !EngineHost.destroyQueue.Contains (obj)) EngineHost.destroyQueue.Add (obj);
 		}
-		public static void DestroyImmediate (Object obj) { EngineHost.DestroyNow (obj); }
 
 		public static void DontDestroyOnLoad (Object target)
 		{
@@ -88,9 +86,6 @@ namespace UnityEngine
 			for (int i = 0; i < found.Count; i++) arr.SetValue (found [i], i);
 			return (Object[])arr;
 		}
-
-		public static T FindObjectOfType<T> () where T : Object { return (T)FindObjectOfType (typeof(T)); }
-		public static T[] FindObjectsOfType<T> () where T : Object { return (T[])FindObjectsOfType (typeof(T)); }
 	}
 
 	// Deep copies of GameObject hierarchies for Instantiate, and the serializer's defaults for AddComponent.
@@ -212,19 +207,11 @@ namespace UnityEngine
 		public Transform transform { get { Alive (); return go.tr; } }
 		public override string name { get { return (object)go == null ? base.name : go.name; } set { if ((object)go == null) base.name = value; else go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag (string t) { return go.tag == t; }
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody> (); } }
 		public Camera camera { get { return GetComponent<Camera> (); } }
-		public Renderer renderer { get { return GetComponent<Renderer> (); } }
-		public Collider collider { get { return GetComponent<Collider> (); } }
 
 		public T GetComponent<T> () { Alive (); return go.GetComponent<T> (); }
-		public Component GetComponent (Type type) { Alive (); return go.GetComponent (type); }
-		public T[] GetComponents<T> () { return go.GetComponents<T> (); }
-		public Component[] GetComponents (Type type) { return go.GetComponents (type); }
-		public T GetComponentInChildren<T> () { return go.GetComponentInChildren<T> (); }
-		public T[] GetComponentsInChildren<T> (bool includeInactive = false) { return go.GetComponentsInChildren<T> (includeInactive); }
 
 		public void SendMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage (methodName, value, options); }
 		public void SendMessage (string methodName, SendMessageOptions options) { go.SendMessage (methodName, null, options); }
@@ -250,7 +237,7 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public Coroutine StartCoroutine (IEnumerator routine) { return EngineHost.StartRoutine (this, routine, null); }
+		public Coroutine StartCoroutine (IEnumerator routine) { return EngineHost.StartRoutine (this, routine); }
 		public Coroutine StartCoroutine (string methodName) { return StartCoroutine (methodName, null); }
 
 		// The method may be private; it takes no argument or the one given.
@@ -263,13 +250,8 @@ namespace UnityEngine
 				return null;
 			}
 			IEnumerator routine = (IEnumerator)EngineHost.Invoke (this, m, m.GetParameters ().Length == 1 ? new object[] { value } : null);
-			return routine == null ? null : EngineHost.StartRoutine (this, routine, methodName);
+			return routine == null ? null : EngineHost.StartRoutine (this, routine);
 		}
-
-		public void StopCoroutine (string methodName) { EngineHost.StopRoutines (this, c => c.methodName == methodName); }
-		public void StopCoroutine (IEnumerator routine) { EngineHost.StopRoutines (this, c => ReferenceEquals (c.routine, routine)); }
-		public void StopCoroutine (Coroutine routine) { EngineHost.StopRoutines (this, c => ReferenceEquals (c, routine)); }
-		public void StopAllCoroutines () { EngineHost.StopRoutines (this, null); }
 
 		public static void print (object message) { Debug.Log (message); }
 	}
@@ -288,7 +270,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal object wait;
 		internal double resumeAt;
 		internal int yieldFrame;
@@ -301,7 +282,6 @@ namespace UnityEngine
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 		internal void Complete () { isDone = true; progress = 1f; }
 	}
 

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		public int triangleIndex { get; internal set; }
 		public Transform transform { get { return (object)collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return (object)collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public class Collider : Component
@@ -21,17 +20,6 @@ namespace UnityEngine
 
 		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
 		public bool isTrigger { get; set; }
-		public Rigidbody attachedRigidbody { get { return go.GetComponent<Rigidbody> (); } }
-
-		public bool Raycast (Ray ray, out RaycastHit hitInfo, float maxDistance)
-		{
-			hitInfo = new RaycastHit ();
-			float dist;
-			Vector3 normal;
-			if (!Intersect (ray.origin, ray.direction, out dist, out normal) || dist > maxDistance) return false;
-			hitInfo = Physics.Hit (this, ray.origin + ray.direction * dist, normal, dist);
-			return true;
-		}
 
 		// Where a ray from o along the unit direction d enters the collider (a ray starting inside hits nothing).
 		internal virtual bool Intersect (Vector3 o, Vector3 d, out float dist, out Vector3 normal)
@@ -115,7 +103,6 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh { get; set; }
-		public bool convex { get; set; }
 	}
 
 	public class Rigidbody : Component
@@ -123,8 +110,6 @@ namespace UnityEngine
 		public bool isKinematic { get; set; }
 		public bool useGravity { get; set; } = true;
 		public Vector3 velocity { get; set; }
-		public Vector3 angularVelocity { get; set; }
-		public float mass { get; set; } = 1f;
 	}
 
 	public class Mesh : Object
@@ -143,23 +128,12 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
-
-		public static bool Raycast (Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Cast (origin, direction, maxDistance, layerMask, true).Count > 0;
-		}
 
 		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
 			List<RaycastHit> hits = Cast (origin, direction, maxDistance, layerMask, true);
 			hitInfo = hits.Count > 0 ? hits [0] : new RaycastHit ();
 			return hits.Count > 0;
-		}
-
-		public static bool Raycast (Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast (ray.origin, ray.direction, maxDistance, layerMask);
 		}
 
 		public static bool Raycast (Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
@@ -170,16 +144,6 @@ namespace UnityEngine
 		public static RaycastHit[] RaycastAll (Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
 			return Cast (origin, direction, maxDistance, layerMask, false).ToArray ();
-		}
-
-		public static RaycastHit[] RaycastAll (Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			return RaycastAll (ray.origin, ray.direction, maxDistance, layerMask);
-		}
-
-		internal static RaycastHit Hit (Collider c, Vector3 point, Vector3 normal, float dist)
-		{
-			return new RaycastHit { collider = c, point = point, normal = normal, distance = dist, triangleIndex = -1 };
 		}
 
 		// Active objects and enabled colliders only, triggers included; hits sorted by distance.
@@ -195,7 +159,7 @@ namespace UnityEngine
 					float dist;
 					Vector3 n;
 					if ((object)c != null && !c.destroyed && c.enabled && c.Intersect (origin, d, out dist, out n) && dist <= maxDistance)
-						hits.Add (Hit (c, origin + d * dist, n, dist));
+						hits.Add (new RaycastHit { collider = c, point = origin + d * dist, normal = n, distance = dist, triangleIndex = -1 });
 				}
 			}
 			hits.Sort ((a, b) => a.distance.CompareTo (b.distance));

@@ -193,7 +193,6 @@ namespace UnityEngine
 					if (!g.destroyed && g.tr.parentT is null && !g.dontDestroy) DestroyNow (g);
 				Application.loadedLevel = index;
 				Application.loadedLevelName = scene.Key;
-				Time.levelLoad = Time.scaled;
 			}
 			List<Component> list = buildList = new List<Component> ();
 			building = true;
@@ -249,7 +248,7 @@ namespace UnityEngine
 						Call (b, "OnEnable");
 				} else if ((object)b != null) {
 					if (b.awoken && b.enabled) Call (b, "OnDisable");
-					StopRoutines (b, null);
+					StopRoutines (b);
 				}
 			}
 			foreach (Transform t in g.tr.children.ToArray ())
@@ -271,7 +270,7 @@ namespace UnityEngine
 					b.started = true;
 					any = true;
 					IEnumerator routine = Call (b, "Start") as IEnumerator;
-					if (routine != null) StartRoutine (b, routine, "Start");
+					if (routine != null) StartRoutine (b, routine);
 				}
 			}
 		}
@@ -344,7 +343,7 @@ namespace UnityEngine
 				if (b.enabled && b.go.activeInHierarchy) Call (b, "OnDisable");
 				Call (b, "OnDestroy");
 			}
-			StopRoutines (b, null);
+			StopRoutines (b);
 		}
 
 		internal static void MarkDestroyed (GameObject g)
@@ -395,23 +394,23 @@ namespace UnityEngine
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartRoutine (MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartRoutine (MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) throw new NullReferenceException ("routine is null");
 			if (owner.destroyed || owner.go.isAsset || !owner.go.activeInHierarchy) {
 				Debug.LogError ("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+			Coroutine co = new Coroutine { owner = owner, routine = routine };
 			coroutines.Add (co);
 			Step (co);
 			return co;
 		}
 
-		internal static void StopRoutines (MonoBehaviour owner, Predicate<Coroutine> match)
+		internal static void StopRoutines (MonoBehaviour owner)
 		{
 			foreach (Coroutine co in coroutines)
-				if (ReferenceEquals (co.owner, owner) && (match == null || match (co))) co.done = true;
+				if (ReferenceEquals (co.owner, owner)) co.done = true;
 		}
 
 		// Runs the coroutine to its next yield; an exception ends it.
@@ -485,29 +484,24 @@ namespace UnityEngine
 	// Simulated time: every frame is 1/30 s of unscaled time.
 	public static class Time
 	{
-		internal static double scaled, unscaled, levelLoad;
+		internal static double scaled;
 		internal static int frames;
 		static float scale = 1f;
 
 		public static float deltaTime { get { return (float)(EngineHost.FrameTime * scale); } }
-		public static float unscaledDeltaTime { get { return (float)EngineHost.FrameTime; } }
 		public static float time { get { return (float)scaled; } }
-		public static float unscaledTime { get { return (float)unscaled; } }
-		public static float realtimeSinceStartup { get { return (float)unscaled; } }
-		public static float timeSinceLevelLoad { get { return (float)(scaled - levelLoad); } }
 		public static int frameCount { get { return frames; } }
 		public static float timeScale { get { return scale; } set { scale = Math.Max (0f, value); } }
 
 		internal static void Advance ()
 		{
 			frames++;
-			unscaled += EngineHost.FrameTime;
 			scaled += EngineHost.FrameTime * scale;
 		}
 
 		internal static void Reset ()
 		{
-			scaled = unscaled = levelLoad = 0;
+			scaled = 0;
 			frames = 0;
 			scale = 1f;
 		}
@@ -524,8 +518,6 @@ namespace UnityEngine
 		public static int loadedLevel { get; internal set; } = -1;
 		public static string loadedLevelName { get; internal set; } = "";
 		public static int targetFrameRate { get; set; } = -1;
-		public static int levelCount { get { return EngineHost.scenes.Count; } }
-		public static bool isLoadingLevel { get { return EngineHost.loadQueue.Count > 0; } }
 		public static bool isPlaying { get { return true; } }
 
 		// Loads happen at the end of the current frame.
@@ -588,7 +580,5 @@ namespace UnityEngine
 		public static void DrawLine (Vector3 start, Vector3 end) { }
 		public static void DrawLine (Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine (Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay (Vector3 start, Vector3 dir) { }
-		public static bool isDebugBuild { get { return true; } }
 	}
 }

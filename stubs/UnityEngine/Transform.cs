@@ -1,10 +1,9 @@
 // Stand-in for UnityEngine (Unity's engine API): Transform (local and world pose, parent chain, child lookup).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Vector3 localPos, localScl = Vector3.one;
 		internal Quaternion localRot = Quaternion.identity;
@@ -31,17 +30,13 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler (value); } }
 		public Vector3 lossyScale { get { return parentT is null ? localScl : Vector3.Scale (parentT.lossyScale, localScl); } }
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation (value); } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		// Assigning parent keeps the world pose, as in Unity.
 		public Transform parent { get { return parentT; } set { SetParent (value, true); } }
 
-		public Transform root { get { Transform t = this; while (!(t.parentT is null)) t = t.parentT; return t; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild (int index) { return children [index]; }
-		public IEnumerator GetEnumerator () { return children.ToArray ().GetEnumerator (); }
 
 		public bool IsChildOf (Transform p)
 		{
@@ -104,8 +99,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 TransformDirection (Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection (Vector3 d) { return Quaternion.Inverse (rotation) * d; }
-		public Vector3 TransformVector (Vector3 v) { return TransformPoint (v) - TransformPoint (Vector3.zero); }
 		public Vector3 InverseTransformVector (Vector3 v) { return InverseTransformPoint (v) - InverseTransformPoint (Vector3.zero); }
 
 		public void LookAt (Transform target) { LookAt (target.position, Vector3.up); }

@@ -17,7 +17,6 @@ namespace UnityEngine
 		{
 			public byte[] bytes = new byte[0];
 			public string error;
-			public Dictionary<string, string> headers = new Dictionary<string, string> ();
 		}
 
 		readonly Task<Result> task;
@@ -52,8 +51,6 @@ namespace UnityEngine
 				using (resp) {
 					r.bytes = await resp.Content.ReadAsByteArrayAsync ();
 					if (!resp.IsSuccessStatusCode) r.error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
-					foreach (KeyValuePair<string, IEnumerable<string>> h in resp.Headers) r.headers [h.Key.ToUpperInvariant ()] = string.Join (", ", h.Value);
-					foreach (KeyValuePair<string, IEnumerable<string>> h in resp.Content.Headers) r.headers [h.Key.ToUpperInvariant ()] = string.Join (", ", h.Value);
 				}
 			} catch (Exception e) {
 				r.error = e.Message;
@@ -68,11 +65,8 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return result != null; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public float uploadProgress { get { return isDone ? 1f : 0f; } }
 		public string error { get { return result == null ? null : result.error; } }
 		public byte[] bytes { get { return result == null ? new byte[0] : result.bytes; } }
-		public Dictionary<string, string> responseHeaders { get { return result == null ? new Dictionary<string, string> () : result.headers; } }
 
 		public string text {
 			get {
@@ -89,15 +83,12 @@ namespace UnityEngine
 			}
 		}
 
-		public Texture2D texture { get { return new Texture2D (bytes); } }
 		public Texture2D textureNonReadable { get { return new Texture2D (bytes); } }
 
 		public void Dispose () { }
 
 		public static WWW LoadFromCacheOrDownload (string url, int version) { return new WWW (url); }
-		public static WWW LoadFromCacheOrDownload (string url, int version, uint crc) { return new WWW (url); }
 		public static string EscapeURL (string s) { return Uri.EscapeDataString (s ?? ""); }
-		public static string UnEscapeURL (string s) { return Uri.UnescapeDataString ((s ?? "").Replace ('+', ' ')); }
 	}
 
 	// Fields sent as an urlencoded POST body.
@@ -118,16 +109,11 @@ namespace UnityEngine
 				return Encoding.UTF8.GetBytes (sb.ToString ());
 			}
 		}
-
-		public Dictionary<string, string> headers {
-			get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
-		}
 	}
 
 	public static class Caching
 	{
 		public static bool ready { get { return true; } }
-		public static bool enabled { get { return true; } }
 		public static bool CleanCache () { return true; }
 	}
 
@@ -138,8 +124,6 @@ namespace UnityEngine
 
 		internal AssetBundle () { }
 
-		public Object mainAsset { get { return null; } }
-		public bool Contains (string name) { return true; }
 		public Object Load (string name) { return Load (name, typeof(Object)); }
 
 		public Object Load (string name, Type type)
