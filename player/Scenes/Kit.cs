@@ -52,13 +52,21 @@ namespace Player
 			return o;
 		}
 
+		/// <summary>A label whose text UiLocalize takes from TextTable's row textId.</summary>
+		public static UILabel Localized (string name, GameObject parent, int textId)
+		{
+			UILabel label = Label (name, parent);
+			label.gameObject.AddComponent<UiLocalize> ().textId = textId;
+			return label;
+		}
+
 		/// <summary>"UI Root" with UIRoot and its scaler, and the NGUI camera under it.</summary>
-		public static GameObject UiRoot (out GameObject camera)
+		public static GameObject UiRoot (out GameObject camera, string cameraName = "Camera")
 		{
 			GameObject root = Obj ("UI Root");
 			root.AddComponent<UIRoot> ();
 			root.AddComponent<NGUIUtilScalableUIRoot> ();
-			camera = Obj ("Camera", root);
+			camera = Obj (cameraName, root);
 			Camera cam = camera.AddComponent<Camera> ();
 			cam.orthographic = true;
 			cam.orthographicSize = 1;

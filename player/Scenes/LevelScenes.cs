@@ -80,13 +80,9 @@ namespace Player
 			GameObject orbit = Kit.Obj ("CameraOrbit");
 			GameObject cameraPivot = GameObject.Find ("CameraPivot");
 
-			GameObject uiRoot = Kit.Obj ("UI Root");
-			uiRoot.AddComponent<UIRoot> ();
-			uiRoot.AddComponent<NGUIUtilScalableUIRoot> ();
-			GameObject nguiCamera = Kit.Obj ("NguiCamera", uiRoot);
-			Camera ngui = nguiCamera.AddComponent<Camera> ();
-			ngui.orthographic = true;
-			ngui.orthographicSize = 1;
+			GameObject nguiCamera;
+			Kit.UiRoot (out nguiCamera, "NguiCamera");
+			Camera ngui = nguiCamera.GetComponent<Camera> ();
 			GameObject panel = Kit.Obj ("Panel(MainScreen)", nguiCamera);
 
 			Kit.Label ("Label(Timer)", panel, "00:06:00:00");
@@ -99,7 +95,7 @@ namespace Player
 			ItemButton (under, "Button(Belay)", ButtonType.ItemBelaydevice, "Label(BelayCounter)", Item.Belay);
 			ItemButton (under, "Button(Choco)", ButtonType.ItemChoco, "Label(ChocoCounter)", Item.Choco);
 			ItemButton (under, "Button(Drink)", ButtonType.ItemWater, "Label(DrinkCounter)", Item.Drink);
-			Localized ("Label", Kit.Button ("Button(Camera)", under, ButtonType.MainCamera), 73);
+			Kit.Localized ("Label", Kit.Button ("Button(Camera)", under, ButtonType.MainCamera), 73);
 			Kit.Button ("Button(Share)", under, ButtonType.MainShare);
 
 			GameObject center = Kit.Obj ("Window(CenterMessage)", panel);
@@ -125,7 +121,7 @@ namespace Player
 			GameObject alert = Kit.Obj ("AlertWindow", panel);
 			Kit.Label ("Label(AlertMessage)", alert);
 			GameObject closeAlert = Kit.Message ("Button(CloseAlert)", alert, null, "CloseAlert");
-			Localized ("Label", closeAlert, 106);
+			Kit.Localized ("Label", closeAlert, 106);
 
 			Kit.Sprite ("Marker(Direction)", panel, "DirectionMarker").gameObject.AddComponent<DirectionMarker> ();
 			Kit.Sprite ("Marker(Goal)", panel, "GoalMarker").gameObject.AddComponent<GoalMarker> ();
@@ -204,7 +200,7 @@ namespace Player
 			int[] names = { 69, 70, 68, 71 };
 			for (int i = 0; i < limbs.Length; i++) {
 				GameObject slot = Kit.Obj ("Status(" + limbs [i] + ")", top);
-				Localized ("Label(Name)", slot, names [i]);
+				Kit.Localized ("Label(Name)", slot, names [i]);
 				Kit.Sprite ("Gauge(" + limbs [i] + "Top)", slot, "Gauge");
 				Kit.Label ("Label(" + limbs [i] + "Top)", slot, "Hold");
 				Kit.Sprite ("Guage(Load" + limbs [i] + ")", slot, "Gauge");
@@ -222,14 +218,6 @@ namespace Player
 			Kit.Label (counter, Kit.Button (name, parent, type)).gameObject.AddComponent<ItemCounter> ().itemType = item;
 		}
 
-		/// <summary>A label whose text UiLocalize takes from TextTable's row textId.</summary>
-		static UILabel Localized (string name, GameObject parent, int textId)
-		{
-			UILabel label = Kit.Label (name, parent);
-			label.gameObject.AddComponent<UiLocalize> ().textId = textId;
-			return label;
-		}
-
 		static void ResultWindow (GameObject panel)
 		{
 			GameObject window = Kit.Obj ("Window(ResultAdenpt)", panel);
@@ -237,24 +225,24 @@ namespace Player
 			string[] rows = { "Mode", "Attempt", "Hold", "HoldAction", "Rank" };
 			for (int i = 0; i < rows.Length; i++) {
 				// Headings are rows 78-82: event, challenges, holds used, holds taken, evaluation.
-				Localized ("Label(" + rows [i] + "Title)", window, 78 + i);
+				Kit.Localized ("Label(" + rows [i] + "Title)", window, 78 + i);
 				Kit.Label ("Label(" + rows [i] + ")", window);
 			}
 			Kit.Label ("Label(Bonus)", window);
 			Kit.Label ("Label(Time)", window);
 			Kit.Label ("Label(Best)", window);
-			Localized ("Label", Kit.Button ("Button(StageSelect)", window, ButtonType.MainStageSelect), 83);
-			Localized ("Label", Kit.Button ("Button(Retry)", window, ButtonType.MainRetry), 84);
+			Kit.Localized ("Label", Kit.Button ("Button(StageSelect)", window, ButtonType.MainStageSelect), 83);
+			Kit.Localized ("Label", Kit.Button ("Button(Retry)", window, ButtonType.MainRetry), 84);
 			window.AddComponent<ResultViewController> ();
 		}
 
 		static void PauseWindow (GameObject panel)
 		{
 			GameObject window = Kit.Obj ("Window(Pause)", panel);
-			Localized ("Label", Kit.Button ("Button(Resume)", window, ButtonType.MainPause), 75);
-			Localized ("Label", Kit.Button ("Button(Retry)", window, ButtonType.MainRetry), 76);
-			Localized ("Label", Kit.Button ("Button(Giveup)", window, ButtonType.MainGiveup), 77);
-			Localized ("Label", Kit.Button ("Button(StageSelect)", window, ButtonType.MainStageSelect), 83);
+			Kit.Localized ("Label", Kit.Button ("Button(Resume)", window, ButtonType.MainPause), 75);
+			Kit.Localized ("Label", Kit.Button ("Button(Retry)", window, ButtonType.MainRetry), 76);
+			Kit.Localized ("Label", Kit.Button ("Button(Giveup)", window, ButtonType.MainGiveup), 77);
+			Kit.Localized ("Label", Kit.Button ("Button(StageSelect)", window, ButtonType.MainStageSelect), 83);
 		}
 
 		public static void RegisterPrefabs ()

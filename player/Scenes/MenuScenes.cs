@@ -6,20 +6,12 @@ namespace Player
 {
 	public static class MenuScenes
 	{
-		// A label whose text UiLocalize reads from TextTable row textId.
-		static UILabel Localized (string name, GameObject parent, int textId)
-		{
-			UILabel label = Kit.Label (name, parent);
-			label.gameObject.AddComponent<UiLocalize> ().textId = textId;
-			return label;
-		}
-
 		// A button sending functionName to target, with a caption (a TextTable row, or fixed text when textId < 0).
 		static GameObject Message (string name, GameObject parent, GameObject target, string functionName, int textId, string text = "")
 		{
 			GameObject button = Kit.Message (name, parent, target, functionName);
 			if (textId >= 0)
-				Localized ("Label", button, textId);
+				Kit.Localized ("Label", button, textId);
 			else
 				Kit.Label ("Label", button, text);
 			return button;
@@ -76,7 +68,7 @@ namespace Player
 		{
 			GameObject camera;
 			Kit.UiRoot (out camera);
-			Localized ("Label(Title)", camera, 1);	// ステータス
+			Kit.Localized ("Label(Title)", camera, 1);	// ステータス
 
 			// Best times of every stage and level PlayData keeps a time for.
 			GameObject records = Kit.Obj ("Records", camera);
@@ -98,7 +90,7 @@ namespace Player
 		static void Record (GameObject parent, StageID stage, string name, int textId, int levels)
 		{
 			GameObject group = Kit.Obj ("Record(" + name + ")", parent);
-			Localized ("Label(Stage)", group, textId);
+			Kit.Localized ("Label(Stage)", group, textId);
 			for (int level = 0; level < levels; level++) {
 				RecordTime record = Kit.Label ("Label(Level" + (level + 1) + ")", group).gameObject.AddComponent<RecordTime> ();
 				record.stageId = stage;
@@ -109,7 +101,7 @@ namespace Player
 		static void Counter (GameObject parent, Item item, string name, int textId)
 		{
 			GameObject group = Kit.Obj ("Item(" + name + ")", parent);
-			Localized ("Label(Name)", group, textId);
+			Kit.Localized ("Label(Name)", group, textId);
 			Kit.Label ("Label(" + name + "Counter)", group).gameObject.AddComponent<ItemCounter> ().itemType = item;
 		}
 
@@ -118,7 +110,7 @@ namespace Player
 		{
 			GameObject camera;
 			Kit.UiRoot (out camera);
-			Localized ("Label(Title)", camera, 3);	// アイテムストア
+			Kit.Localized ("Label(Title)", camera, 3);	// アイテムストア
 			GameObject controller = Kit.Obj ("StoreController");
 			controller.AddComponent<StoreController> ().sceneStatus = SceneStatus.SceneStore;
 
@@ -138,10 +130,10 @@ namespace Player
 		{
 			GameObject button = Kit.Obj ("Button(" + name + ")", parent);
 			button.AddComponent<ButtonBuy> ().itemType = item;
-			Localized ("Label(Name)", button, nameId);
-			Localized ("Label(Discription)", button, descriptionId);
+			Kit.Localized ("Label(Name)", button, nameId);
+			Kit.Localized ("Label(Discription)", button, descriptionId);
 			Kit.Label ("Label(Data)", button);
-			Localized ("Label(Buy)", button, 15);	// 購入
+			Kit.Localized ("Label(Buy)", button, 15);	// 購入
 		}
 
 		// ---------------------------------------------------------------- 6 AccountSetting
@@ -152,8 +144,8 @@ namespace Player
 			GameObject account = Kit.Obj ("AccountSetting");
 			account.AddComponent<AccountSetting> ();
 
-			Localized ("Label(Nickname)", camera, 102);	// ニックネーム
-			Localized ("Label(Note)", camera, 103);
+			Kit.Localized ("Label(Nickname)", camera, 102);	// ニックネーム
+			Kit.Localized ("Label(Note)", camera, 103);
 			// The name input: a tap opens the keyboard, the typed name goes to Label(UserName).
 			GameObject input = Kit.Message ("Sprite(UserName)", camera, null, "TouchScreenKey");
 			UIInputJp jp = input.AddComponent<UIInputJp> ();
@@ -174,13 +166,13 @@ namespace Player
 		{
 			GameObject camera;
 			Kit.UiRoot (out camera);
-			Localized ("Label(Title)", camera, 5);	// ゲームルール
+			Kit.Localized ("Label(Title)", camera, 5);	// ゲームルール
 			// Rows 17-24 are the headings, 25-32 their texts.
 			GameObject page = Kit.Obj ("Scroll View", camera);
 			for (int i = 0; i < 8; i++) {
 				GameObject rule = Kit.Obj ("Rule" + (i + 1), page);
-				Localized ("Label(Heading)", rule, 17 + i);
-				Localized ("Label(Text)", rule, 25 + i);
+				Kit.Localized ("Label(Heading)", rule, 17 + i);
+				Kit.Localized ("Label(Text)", rule, 25 + i);
 			}
 			BackToTop (camera);
 			Kit.Obj ("RolebookController").AddComponent<RolebookController> ().sceneStatus = SceneStatus.SceneRule;
@@ -191,13 +183,13 @@ namespace Player
 		{
 			GameObject camera;
 			Kit.UiRoot (out camera);
-			Localized ("Label(Title)", camera, 6);	// オプション
+			Kit.Localized ("Label(Title)", camera, 6);	// オプション
 			GameObject controller = Kit.Obj ("OptionController");
 			controller.AddComponent<OptionController> ().sceneStatus = SceneStatus.SceneOption;
 
 			// Language: the flag button opens the country list.
 			GameObject language = Kit.Obj ("Language", camera);
-			Localized ("Label(Heading)", language, 33);	// 言語設定
+			Kit.Localized ("Label(Heading)", language, 33);	// 言語設定
 			GameObject open = Kit.Message ("Button(Language)", language, controller, "LanguageSelect");
 			Kit.Sprite ("Icon(Language)", open);
 			GameObject list = Kit.Obj ("LanguageList", language);
@@ -219,7 +211,7 @@ namespace Player
 		static void Switch (GameObject parent, GameObject controller, string name, string listName, int headingId, int onId, int offId)
 		{
 			GameObject group = Kit.Obj (name, parent);
-			Localized ("Label(Heading)", group, headingId);
+			Kit.Localized ("Label(Heading)", group, headingId);
 			GameObject open = Kit.Message ("Button(" + name + ")", group, controller, name + "Select");
 			Kit.Sprite ("Icon(" + name + ")", open);
 			GameObject list = Kit.Obj (listName, group);
@@ -237,7 +229,7 @@ namespace Player
 
 			// The menu: buttons named by the page number CallToScrollView parses.
 			GameObject menu = Kit.Obj ("Anchor(Top)", root);
-			Localized ("Label(Title)", menu, 108);	// 各種情報
+			Kit.Localized ("Label(Title)", menu, 108);	// 各種情報
 			Message ("0", menu, controller, "CallToScrollView", -1, "Player Information");
 			Message ("1", menu, controller, "CallToScrollView", -1, "利用規約");
 			Message ("2", menu, controller, "CallToScrollView", -1, "プライバシーポリシー");

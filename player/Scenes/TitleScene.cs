@@ -46,11 +46,11 @@ namespace Player
 			ScrollText (anchor, "Label(News)");
 			Button (anchor, "Button(GameStart)", ButtonType.TopGameStart, 0);
 			Button (anchor, "Button(Status)", ButtonType.TopStatus, 1);
-			Caption (Kit.Message ("Button(Ranking)", anchor, controller, "PresentRankingView"), 2);
+			Kit.Localized ("Label", Kit.Message ("Button(Ranking)", anchor, controller, "PresentRankingView"), 2);
 			Button (anchor, "Button(Shop)", ButtonType.TopShop, 3);
 			Button (anchor, "Button(Help)", ButtonType.TopHelp, 5);
 			Button (anchor, "Button(Option)", ButtonType.TopOption, 6);
-			Caption (Kit.Message ("Button(Rename)", anchor, controller, "ChangeNameWindow"), 105);
+			Kit.Localized ("Label", Kit.Message ("Button(Rename)", anchor, controller, "ChangeNameWindow"), 105);
 			Button (anchor, "Button(OfficialWeb)", ButtonType.OfficialWeb, 107);
 			Button (anchor, "Button(Information)", ButtonType.Information, 108);
 		}
@@ -59,10 +59,10 @@ namespace Player
 		static void Account (GameObject root, GameObject controller)
 		{
 			GameObject anchor = Kit.Obj ("Anchor(Account)", root);
-			Localized (Kit.Label ("Label(Message)", anchor), 101);
-			Localized (Kit.Label ("Label(Nickname)", anchor), 102);
-			Caption (Kit.Message ("Button(AccountRename)", anchor, controller, "ChangeNameWindow"), 105);
-			Caption (Kit.Message ("Button(Close)", anchor, controller, "ChangeNameWindowClose"), 106);
+			Kit.Localized ("Label(Message)", anchor, 101);
+			Kit.Localized ("Label(Nickname)", anchor, 102);
+			Kit.Localized ("Label", Kit.Message ("Button(AccountRename)", anchor, controller, "ChangeNameWindow"), 105);
+			Kit.Localized ("Label", Kit.Message ("Button(Close)", anchor, controller, "ChangeNameWindowClose"), 106);
 		}
 
 		static void Alert (GameObject root)
@@ -146,23 +146,12 @@ namespace Player
 
 		static void Button (GameObject anchor, string name, ButtonType type, int textId)
 		{
-			Caption (Kit.Button (name, anchor, type), textId);
+			Kit.Localized ("Label", Kit.Button (name, anchor, type), textId);
 		}
 
 		static void Button (GameObject anchor, string name, ButtonType type, string text)
 		{
 			Kit.Label ("Label", Kit.Button (name, anchor, type), text);
-		}
-
-		// The button's caption, localized from TextTable's row textId.
-		static void Caption (GameObject button, int textId)
-		{
-			Localized (Kit.Label ("Label", button), textId);
-		}
-
-		static void Localized (UILabel label, int textId)
-		{
-			label.gameObject.AddComponent<UiLocalize> ().textId = textId;
 		}
 	}
 }
