@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using MiniJSON;
 
 public class MasterController : MonoSingleton<MasterController>
@@ -514,9 +515,9 @@ public class MasterController : MonoSingleton<MasterController>
 			addholdIndex.levelId = int.Parse (_array ["stage_level"] as string);
 			addholdIndex.type = int.Parse (_array ["hold_type"] as string);
 			IList position = _array ["position"] as IList;
-			addholdIndex.position = new Vector3 (float.Parse ((string)position [0]), float.Parse ((string)position [1]), float.Parse ((string)position [2]));
+			addholdIndex.position = new Vector3 (float.Parse ((string)position [0], CultureInfo.InvariantCulture), float.Parse ((string)position [1], CultureInfo.InvariantCulture), float.Parse ((string)position [2], CultureInfo.InvariantCulture));
 			IList rotation = _array ["rotation"] as IList;
-			addholdIndex.rotation = new Vector3 (float.Parse ((string)rotation [0]), float.Parse ((string)rotation [1]), float.Parse ((string)rotation [2]));
+			addholdIndex.rotation = new Vector3 (float.Parse ((string)rotation [0], CultureInfo.InvariantCulture), float.Parse ((string)rotation [1], CultureInfo.InvariantCulture), float.Parse ((string)rotation [2], CultureInfo.InvariantCulture));
 
 			Hold_list.Add (addholdIndex);
 		}

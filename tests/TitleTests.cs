@@ -64,7 +64,7 @@ namespace Tests
 		[Fact]
 		public void J1_FirstBootTakesLanguageFromSystemShowsAlertThenTerms ()
 		{
-			CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo ("de-DE");
+			CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo ("fr-FR");
 			h.Start ();
 			h.Run ("wait 1");
 			Assert.Equal (Data ("alert"), Harness.Label ("Anchor(Alert)/Scroll View/Label(Alert)"));
@@ -72,9 +72,11 @@ namespace Tests
 			h.Run ("wait 5");
 			Assert.False (Harness.Active ("Anchor(Alert)"));
 			Assert.True (Harness.Active ("Anchor(Agreement)/Button(Agree)"));
-			Assert.Equal ((int)Language.Germany, PlayerPrefs.GetInt ("language"));
-			Assert.Equal ((int)Country.Germany, PlayerPrefs.GetInt ("country"));
+			Assert.Equal ((int)Language.France, PlayerPrefs.GetInt ("language"));
+			Assert.Equal ((int)Country.France, PlayerPrefs.GetInt ("country"));
 			Assert.Equal (Data ("termsAgreement"), MasterController.instance.termsAgreement);
+			// The hold list's numbers are read with a point whatever the system's culture.
+			Assert.Equal (new Vector3 (0, 1.6f, 4.15f), MasterController.instance.Hold_list [0].position);
 		}
 
 		// MasterController.Initialize by the saved version: older users agree, then reset their password.
