@@ -323,6 +323,13 @@ public class MasterController : MonoSingleton<MasterController>
 					}
 				}
 			}
+			if (id == 1) {	//ログインした情報を保存
+				PlayerPrefs.SetFloat ("version", 2.25f);
+				PlayerPrefs.SetString ("guid", userInfo.guid);
+				PlayerPrefs.SetString ("userName", userInfo.userName);
+				PlayerPrefs.SetString ("userPass", userInfo.userPass);
+				PlayerPrefs.Save ();
+			}
 		}
 		StartCoroutine (Initialize (1));
 	}

@@ -170,6 +170,10 @@ namespace Tests
 			h.Run ("tap Button(Login)", "wait 3");
 			Assert.Equal (Data ("news"), News);
 			Assert.Equal ("Kai", MasterController.instance.userInfo.userName);
+			// The typed log-in is kept: the next start logs in by itself.
+			h.Restart ();
+			h.Run ("wait 9");
+			Assert.Equal (Data ("news"), News);
 		}
 
 		[Fact]
