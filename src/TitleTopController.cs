@@ -216,6 +216,7 @@ public class TitleTopController : MonoBehaviour {
 		anchorTitleMenu.SetActive(false);	
 		anchorResponse.SetActive(true);
 		yield return null;
+		StartCoroutine(MonoSingleton<MasterController>.instance.Initialize(1));
 	}
 
 	//パスワード再設定リクエスト

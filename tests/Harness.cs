@@ -17,7 +17,7 @@ namespace Tests
 		public readonly List<string> Log = new List<string> ();
 		public Game Game;
 
-		public static string ServerUrl { get { return server.Url; } }
+		public string ServerUrl = server.Url;
 
 		/// <summary>Starts the game from scene 0 with the prefs that setPrefs writes (none: a new install).</summary>
 		public Game Start (Action setPrefs = null)
@@ -36,7 +36,7 @@ namespace Tests
 		{
 			Kayac.Lobi.SDK.LobiCoreBridge.Reset ();
 			EngineHost.Log = Log.Add;
-			Game = new Game (server.Url, Prefs);
+			Game = new Game (ServerUrl, Prefs);
 			return Game;
 		}
 

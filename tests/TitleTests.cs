@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Net.Http;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using Kayac.Lobi.SDK;
 using UnityEngine;
 using Xunit;
@@ -107,6 +108,28 @@ namespace Tests
 			h.Run ("tap Button(Agree)");
 			Assert.True (Harness.Active ("Anchor(AddCharacter)/Button(SignUp)"));
 			Assert.True (MasterController.instance.agreement_flag);
+		}
+
+		// An account made before the current terms (agreement 0 in the server's data file): agreeing goes on to the title menu.
+		[Fact]
+		public void AccountThatHasNotAgreedAgreesThenReachesTitleMenu ()
+		{
+			JsonNode data = JsonNode.Parse (File.ReadAllText (Path.Combine (AppContext.BaseDirectory, "data.json")));
+			data ["accounts"] = JsonNode.Parse ("[{\"guid\":\"g-old\",\"name\":\"Sora\",\"pass\":\"pw\",\"agreement\":\"0\"}]");
+			string file = Path.GetTempFileName ();
+			File.WriteAllText (file, data.ToJsonString ());
+			GameServer.Server server = GameServer.Server.Start (0, file);
+			h.ServerUrl = server.Url;
+			h.Start (Saved ("g-old", "pw"));
+			h.Run ("wait 9");
+			Assert.True (Harness.Active ("Anchor(Agreement)"));
+			h.Run ("tap Button(Agree)", "wait 1");
+			Assert.Equal (Data ("news"), News);
+			h.Restart ();
+			h.Run ("wait 9");
+			Assert.Equal (Data ("news"), News);
+			server.Stop ();
+			File.Delete (file);
 		}
 
 		[Fact]

@@ -8,6 +8,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -52,7 +53,15 @@ namespace GameServer
 			}
 			initialData = File.ReadAllText(dataFile, Encoding.UTF8);
 			// Fails here, not at the first request, when the file is not JSON.
-			using (JsonDocument.Parse(initialData)) {
+			JsonObject root = JsonNode.Parse(initialData).AsObject();
+			// Optional accounts made before this server started ({guid, name, pass, agreement}); not sent as initial data.
+			JsonNode list;
+			if (root.TryGetPropertyValue("accounts", out list)) {
+				foreach (Account a in list.Deserialize<List<Account>>(new JsonSerializerOptions { IncludeFields = true })) {
+					accounts[a.guid] = a;
+				}
+				root.Remove("accounts");
+				initialData = root.ToJsonString(JsonOptions);
 			}
 			aesKey = RandomNumberGenerator.GetBytes(32);
 		}
