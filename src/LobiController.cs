@@ -131,6 +131,7 @@ public class LobiController : MonoBehaviour {
 						MonoSingleton<MasterController>.instance.playerName = kvp.Value.ToString();
 						PlayerPrefs.SetString("playerName", MonoSingleton<MasterController>.instance.playerName);
 						PlayerPrefs.Save();
+						userNameLabel.text = MonoSingleton<MasterController>.instance.playerName;
 					}
 					if(kvp.Key == "ex_id" && level == 1){
 					}

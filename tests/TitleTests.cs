@@ -267,6 +267,7 @@ namespace Tests
 			Assert.Contains ("Signup :Success", h.Log);
 			Assert.Contains ("ConfirmSignupName :(userid)" + PlayerPrefs.GetString ("userid"), h.Log);
 			h.Run ("wait 8");
+			Assert.Equal ("Guest", Harness.Label ("Anchor(TitleMenu)/Label(UserName)"));
 			LobiRankingAPIBridge.SendRanking ("SceneController", "SendRankingCallback", "Watchman", 123000);
 			h.Run ("tap Button(Ranking)");
 			Assert.Contains ("Ranking Watchman:", h.Log);
