@@ -35,8 +35,8 @@ public class StageSelectController : MonoBehaviour
 			yield return StartCoroutine(GetGuiTexture(prefab.transform.FindChild("Image(Icon)").gameObject, MonoSingleton<MasterController>.instance.stage_list[map].iconSpriteName));
 			yield return null;
 
-			prefab.transform.FindChild("Label(Name)").GetComponent<UILabel>().text = MonoSingleton<MasterController>.instance.stage_list[map].stageName[0];
-			prefab.transform.FindChild("Label(Discription)").GetComponent<UILabel>().text = MonoSingleton<MasterController>.instance.stage_list[map].discription[0];
+			prefab.transform.FindChild("Label(Name)").GetComponent<UILabel>().text = MonoSingleton<MasterController>.instance.stage_list[map].stageName[(int)MonoSingleton<OptionSetting>.instance.language];
+			prefab.transform.FindChild("Label(Discription)").GetComponent<UILabel>().text = MonoSingleton<MasterController>.instance.stage_list[map].discription[(int)MonoSingleton<OptionSetting>.instance.language];
 
 			Transform tweenBox = mapCell.transform.FindChild("Tween").transform;
 			UIPlayTween playtween = prefab.GetComponent<UIPlayTween>();
@@ -55,8 +55,8 @@ public class StageSelectController : MonoBehaviour
 				ButtonStageSelect bs = prefab.GetComponent<ButtonStageSelect>();
 				bs.stage = (StageID)MonoSingleton<MasterController>.instance.stage_list[map].stageId;
 				bs.stageLevel = res[i].levelId;
-				prefab.transform.FindChild("Label(Name)").GetComponent<UILabel>().text = res[i].name[0];
-				prefab.transform.FindChild("Label(Discription)").GetComponent<UILabel>().text = res[i].discription[0];
+				prefab.transform.FindChild("Label(Name)").GetComponent<UILabel>().text = res[i].name[(int)MonoSingleton<OptionSetting>.instance.language];
+				prefab.transform.FindChild("Label(Discription)").GetComponent<UILabel>().text = res[i].discription[(int)MonoSingleton<OptionSetting>.instance.language];
 			}
 		}
 	}

@@ -176,9 +176,10 @@ namespace Tests
 		[Fact]
 		public void J9_StageSelectShowsEveryStageWithIconAndLevelsAndALevelStartsIt ()
 		{
-			Open ("Button(GameStart)");
+			Open ("Button(GameStart)", saved: () => PlayerPrefs.SetInt ("language", (int)Language.English));
 			h.Run ("wait 2");
 			Assert.Equal ("StageSelect", Application.loadedLevelName);
+			const int en = (int)Language.English;
 			JsonElement[] stages = Data ("stage_index").EnumerateArray ().ToArray ();
 			JsonElement[] levels = Data ("stage_level").EnumerateArray ().ToArray ();
 			List<GameObject> cells = EngineHost.AllObjects.Where (o => o.name == "MapCell(Clone)").ToList ();
@@ -186,8 +187,8 @@ namespace Tests
 			int row = 0;
 			for (int s = 0; s < stages.Length; s++) {
 				Transform title = cells [s].transform.FindChild ("MapTitle(Clone)");
-				Assert.Equal (stages [s].GetProperty ("stage_name") [0].GetString (), title.FindChild ("Label(Name)").GetComponent<UILabel> ().text);
-				Assert.Equal (stages [s].GetProperty ("stage_discription") [0].GetString (), title.FindChild ("Label(Discription)").GetComponent<UILabel> ().text);
+				Assert.Equal (stages [s].GetProperty ("stage_name") [en].GetString (), title.FindChild ("Label(Name)").GetComponent<UILabel> ().text);
+				Assert.Equal (stages [s].GetProperty ("stage_discription") [en].GetString (), title.FindChild ("Label(Discription)").GetComponent<UILabel> ().text);
 				Assert.NotNull (title.FindChild ("Image(Icon)").GetComponent<MeshRenderer> ().material.mainTexture);
 				Transform tween = cells [s].transform.FindChild ("Tween");
 				Assert.Same (tween.gameObject, title.GetComponent<UIPlayTween> ().tweenTarget);
@@ -199,7 +200,7 @@ namespace Tests
 					ButtonStageSelect button = item.GetComponent<ButtonStageSelect> ();
 					Assert.Equal (int.Parse (stageId), (int)button.stage);
 					Assert.Equal (int.Parse (own [i].GetProperty ("level_id").GetString ()), button.stageLevel);
-					Assert.Equal (own [i].GetProperty ("title") [0].GetString (), Harness.Label ("ChildItem(Clone)/Label(Name)[" + (row + 1) + "]"));
+					Assert.Equal (own [i].GetProperty ("title") [en].GetString (), Harness.Label ("ChildItem(Clone)/Label(Name)[" + (row + 1) + "]"));
 				}
 			}
 			// Folding a stage hides its levels, a second tap shows them again.
