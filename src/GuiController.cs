@@ -219,6 +219,7 @@ public class GuiController : MonoBehaviour
 	{		
 		messageWindow [0].SetActive (true);
 		centerMessageLabel.text = "Stage Clear";
+		sideButton [1].SetActive (false);
 		touchIcon [0].SetActive (false);
 		touchIcon [1].SetActive (false);
 		touchIcon [2].SetActive (false);

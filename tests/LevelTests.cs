@@ -229,7 +229,8 @@ namespace Tests
 
 			h.Run ("contact enter GripSensor(ArmLeft) Goal(Clone)");
 			Assert.False (MasterController.instance.pause);
-			h.Run ("contact enter GripSensor(ArmRight) Goal(Clone)");
+			// The pause button is gone: a tap can't unpause the clear.
+			h.Run ("contact enter GripSensor(ArmRight) Goal(Clone)", "tap SideButton(Pause)");
 			float timer = Timer.timer;
 			Assert.Equal ("Stage Clear", Center);
 			Assert.True (MasterController.instance.pause);
