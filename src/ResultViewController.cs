@@ -248,6 +248,7 @@ public class ResultViewController : MonoBehaviour {
 				}
 			}
 
+			MonoSingleton<PlayData>.instance.SavePlaydata();
 		}else{//NG
 			// Failure always shows Rank E and gives no reward.
 			labelResultData[4].text = "Rank E";

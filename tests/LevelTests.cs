@@ -251,6 +251,9 @@ namespace Tests
 			Assert.Equal ("[FF0000]Best Record[FFFFFF]", Harness.Label ("Label(Best)"));
 			Assert.Equal (money + 360, PlayData.instance.playMoney);
 			Assert.Equal (timer, Timer.timer);
+			// Saved: the prefs file, read again, holds the new wallet.
+			PlayerPrefs.FilePath = h.Prefs;
+			Assert.Equal (money + 360, PlayerPrefs.GetInt ("wallet"));
 		}
 
 		// A later clear is a best record only when its time beats the saved one (PlayData's timeTraining_ key).
