@@ -258,6 +258,7 @@ public class PlayerController : MonoBehaviour {
 												MonoSingleton<PlayData>.instance.inventory[(int)Item.Rope] = 0;
 										}
 										GameObject.Find("Label(RopeCounter)").GetComponent<ItemCounter>().UpdateCounter();
+										MonoSingleton<PlayData>.instance.SavePlaydata();
 										ik.ActivateIK();
 										grip[0] = true;
 										grip[1] = true;

@@ -433,7 +433,7 @@ namespace Tests
 		}
 
 		// Fall: bouldering charges 10 s and checks out when that uses the time up; an outdoor time attack
-		// (level 0) is charged and goes on; outdoor level 1 spends a rope.
+		// (level 0) is charged and goes on; outdoor level 1 spends a rope, saved at once.
 		[Theory]
 		[InlineData (StageID.TrainingGym, 0, 0, 8f, false, 0f, 0)]
 		[InlineData (StageID.Watchman, 0, 0, 100f, true, 90f, 0)]
@@ -450,6 +450,8 @@ namespace Tests
 				Assert.Equal ("Check out", Center);
 			Assert.Equal (after, Timer.timer, 0);
 			Assert.Equal (ropesLeft, PlayData.instance.inventory [(int)Item.Rope]);
+			PlayerPrefs.FilePath = h.Prefs;
+			Assert.Equal (ropesLeft, PlayerPrefs.GetInt ("inventoryItem1"));
 		}
 
 		// ChangeState and ControllerActive on the leg slots: lifting the finger from a released right leg
