@@ -148,8 +148,8 @@ public class AccountSetting : MonoBehaviour {
 		ResendReordData (0, Json.Deserialize (message) as Dictionary<string, object>,7);		
 	}
 	/// <summary>
-	/// Walks nested dictionaries of any depth looking for "status_code". Only "0" sets the flag, so
-	/// on an error the box never finishes.
+	/// Walks nested dictionaries of any depth looking for "status_code". Only "0" sets the flag; an
+	/// error shows its message and the close button.
 	/// </summary>
 	private void ResendReordData(int level, Dictionary<string, object> dictToParse, int id) {
 		if (dictToParse != null) {
@@ -172,10 +172,16 @@ public class AccountSetting : MonoBehaviour {
 							break;
 						case "100":
 							print ("Signup :NETWORK_ERROR");
+							confirmLabel.text="通信障害が発生しました\n端末の通信状態が悪いため送信できませんでした。";
+							cofirmButton.SetActive (true);
 							break;
 						case "101":print ("Signup :RESPONSE_ERROR");
+							confirmLabel.text="サーバーへの接続に失敗しました\nしばらくたってから再度送信してください。";
+							cofirmButton.SetActive (true);
 							break;
 						case "102":print ("Signup :FATAL_ERROR");
+							confirmLabel.text="サーバーへの接続に失敗しました\nしばらくたってから再度送信してください。";
+							cofirmButton.SetActive (true);
 							break;
 						}
 					}
@@ -294,7 +300,7 @@ public class AccountSetting : MonoBehaviour {
 		print ("ConfirmSignupName"+PlayerPrefs.GetString("userid"));
 		WWWForm form=new WWWForm();
 		
-		string url="http://api.example/script/encode/confirm.php";
+		string url="https://api.example/script/encode/confirm.php";
 		form.AddField("userName",inputLabel.text);
 		form.AddField("userid", PlayerPrefs.GetString("userid"));
 		WWW www=new WWW(url,form);

@@ -15,10 +15,10 @@ public class MasterController : MonoSingleton<MasterController>
 
 	//URL_Server
 	public string url_initial_data = "http://www.game-data.example/data_store/climbershigh/initial_data.php";
-	public string url_get_user_info = "http://www.game-data.example/data_store/climbershigh/get_user_info.php";
-	public string url_update_user_info = "http://www.game-data.example/data_store/climbershigh/update_user_info.php";
-	public string url_signup = "http://www.game-data.example/data_store/climbershigh/signup.php";
-	public string url_reset_password = "http://www.game-data.example/data_store/climbershigh/reset_password.php";
+	public string url_get_user_info = "https://www.game-data.example/data_store/climbershigh/get_user_info.php";
+	public string url_update_user_info = "https://www.game-data.example/data_store/climbershigh/update_user_info.php";
+	public string url_signup = "https://www.game-data.example/data_store/climbershigh/signup.php";
+	public string url_reset_password = "https://www.game-data.example/data_store/climbershigh/reset_password.php";
 	public string url_images = "http://www.game-data.example/data_store/climbershigh/images/";
 
 	//ユーザ用
@@ -276,6 +276,11 @@ public class MasterController : MonoSingleton<MasterController>
 
 		if (!string.IsNullOrEmpty (www.error)) {
 			Debug.Log (www.error);
+			//通信エラー：再取得を繰り返さず、ログイン画面へ
+			GameObject.Find ("SceneController").GetComponent<TitleTopController> ().CallResponse ("USERINFO", www.error);
+			yield return new WaitForSeconds (4.0f);
+			GameObject.Find ("SceneController").GetComponent<TitleTopController> ().CallLogin ();
+			yield break;
 		} else {
 
 			Debug.Log (www.text);
@@ -553,7 +558,7 @@ public class MasterController : MonoSingleton<MasterController>
 				}
 				break;
 			case SystemLanguage.English:			//英語
-				if (MonoSingleton<OptionSetting>.instance.country != Country.England || MonoSingleton<OptionSetting>.instance.country != Country.Usa) {
+				if (MonoSingleton<OptionSetting>.instance.country != Country.England && MonoSingleton<OptionSetting>.instance.country != Country.Usa) {
 					MonoSingleton<OptionSetting>.instance.country = Country.England;
 					MonoSingleton<OptionSetting>.instance.language = Language.English;
 				}

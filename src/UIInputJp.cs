@@ -24,7 +24,7 @@ public class UIInputJp : MonoBehaviour {
 			// The third argument turns off autocorrect and the fifth opens the keyboard in secure
 			// mode.
 			keyboard = TouchScreenKeyboard.Open(inputtedName, TouchScreenKeyboardType.Default, true, false, true);
-			keyboard.text = inputLabel.text;
+			keyboard.text = inputtedName;
 		}
 		// Update only polls a keyboard opened here.
 		inputKey = true;

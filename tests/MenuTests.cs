@@ -145,6 +145,18 @@ namespace Tests
 			Assert.Equal (1, h.Log.Count (line => line == "Update Complete"));
 		}
 
+		// A ranking send that fails shows the failure and the close button.
+		[Fact]
+		public void ResendFailureShowsItAndTheCloseButton ()
+		{
+			Open ("Button(Rename)", saved: () => PlayerPrefs.SetInt ("clearTower_0", 1));
+			Game.FindObject ("Button(RecordTimeUpdate)").SendMessage ("OnClick");
+			// The SDK's reply for a send that did not get through.
+			((AccountSetting)GameObject.FindObjectOfType (typeof(AccountSetting))).SendMessage ("TowerSendCall", "{\"status_code\":100}");
+			Assert.Equal ("通信障害が発生しました\n端末の通信状態が悪いため送信できませんでした。", Harness.Label ("Label(Confirm)"));
+			Assert.True (Harness.Active ("Button(Confirm)"));
+		}
+
 		// AccountSetting.StatusCode: each error reply's text, and the input back to the accepted name.
 		[Theory]
 		[InlineData ("", "", "The name is empty.")]

@@ -193,10 +193,26 @@ namespace Tests
 			h.Run ("tap Button(Login)", "wait 3");
 			Assert.Equal (Data ("news"), News);
 			Assert.Equal ("Kai", MasterController.instance.userInfo.userName);
+			MasterController master = MasterController.instance;
+			Assert.All (new[] { master.url_get_user_info, master.url_signup, master.url_reset_password, master.url_update_user_info }, url => Assert.StartsWith ("https://", url));
 			// The typed log-in is kept: the next start logs in by itself.
 			h.Restart ();
 			h.Run ("wait 9");
 			Assert.Equal (Data ("news"), News);
+		}
+
+		// No server: the user info request fails once and the login screen comes up, with no retry loop.
+		[Fact]
+		public void UnreachableServerLeadsToTheLoginScreenOnce ()
+		{
+			var listener = new System.Net.Sockets.TcpListener (System.Net.IPAddress.Loopback, 0);
+			listener.Start ();
+			h.ServerUrl = "http://127.0.0.1:" + ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop ();
+			h.Start (Saved ("some-guid", "pw"));
+			h.Run ("wait 14");
+			Assert.True (Harness.Active ("Anchor(Login)/Button(Login)"));
+			Assert.Single (h.Log, line => line == "GetUserInfo");
 		}
 
 		[Fact]
