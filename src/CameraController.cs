@@ -101,7 +101,7 @@ public class CameraController : MonoBehaviour {
 		// and is returned as 340.
 		if (angle > 180)	
 		{
-			angle = 360 - angle;
+			angle = angle - 360;
 		}
 		angle = Mathf.Clamp(angle, from, to);
 		if (angle < 0)

@@ -60,8 +60,8 @@ public class GripSensor : MonoBehaviour {
 	}
 
 	void Update () {
-		transform.localPosition = targetIKpoint.transform.localPosition;
-		transform.localRotation = targetIKpoint.transform.localRotation;
+		transform.position = targetIKpoint.transform.position;
+		transform.rotation = targetIKpoint.transform.rotation;
 	}
 
 	void OnTriggerEnter(Collider col){

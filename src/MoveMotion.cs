@@ -32,7 +32,7 @@ public class MoveMotion : MonoBehaviour {
 
 		if(!MonoSingleton<MasterController>.instance.pause){
 			if(MonoSingleton<OptionSetting>.instance.gyroSencer){
-				bodyRotation.localRotation = Quaternion.Slerp (bodyRotation.rotation, Quaternion.Euler (new Vector3 (0, 0, z)), Time.time * speed);
+				bodyRotation.localRotation = Quaternion.Slerp (bodyRotation.localRotation, Quaternion.Euler (new Vector3 (0, 0, z)), Time.deltaTime * speed);
 			}
 		}
 	}

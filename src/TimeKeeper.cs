@@ -73,7 +73,7 @@ public class TimeKeeper : MonoBehaviour {
 	/// <summary>
 	/// Returns false only when a bouldering penalty uses up the rest of the time. In time-attack
 	/// and tutorial stages the timer may go below zero here, e.g. 4s left minus 10 gives -6, until
-	/// Update clamps it.
+	/// Update clamps it. Where the timer counts elapsed time up, the penalty adds 10s.
 	/// </summary>
 	public bool Fall(){//落下ペナルティ -10sec
 		if(MasterController.instance.stageId==StageID.Watchman||MasterController.instance.stageId==StageID.WoodSplitting||MasterController.instance.stageId==StageID.Tower){
@@ -82,6 +82,9 @@ public class TimeKeeper : MonoBehaviour {
 				timer -= 10;
 				return true;
 			}
+			//経過時間を数えるステージは+10sec
+			timer += 10;
+			return true;
 		}
 		if(MasterController.instance.stageId==StageID.TutorilaStage){
 			print ("TimeKeeper: TutorilaStage Fall Penalty");

@@ -297,16 +297,20 @@ public class TouchController : MonoBehaviour {
 		}
 		// In these hanging states the sag runs even during a drag, so the body keeps settling
 		// while a limb moves.
-		if(playerController.moveState == MoveStyle.LeftHand || playerController.moveState == MoveStyle.RightHand ){
+		else if(playerController.moveState == MoveStyle.LeftHand || playerController.moveState == MoveStyle.RightHand ){
 			ReleaseMove();
 		}
-		if(playerController.moveState == MoveStyle.LeftHand_LeftLeg || playerController.moveState == MoveStyle.RightHand_RightLeg){
+		else if(playerController.moveState == MoveStyle.LeftHand_LeftLeg || playerController.moveState == MoveStyle.RightHand_RightLeg){
 			ReleaseMove();
 		}
 
-		for(int i=0; i<Input.touchCount; i++){
-			Touch t = Input.GetTouch(i);
-			Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(i).position);
+		for(int n=0; n<Input.touchCount; n++){
+			Touch t = Input.GetTouch(n);
+			// A handle is kept under the finger's id, which stays the same while other fingers lift;
+			// fingers beyond the five slots grab nothing.
+			int i = t.fingerId;
+			if(i >= interfaceTouch.Length){ continue; }
+			Ray ray = Camera.main.ScreenPointToRay(t.position);
 			int layerMask = 1 << 10;
 			// Every layer except 10 is hit, so the finger ray ignores layer 10 objects.
 			layerMask =  ~layerMask;//めんどーくさなるので指Rayのみ(10)レイヤーは検知しないように
@@ -314,8 +318,7 @@ public class TouchController : MonoBehaviour {
 			case TouchPhase.Began:
 				RaycastHit hit;
 				// A touch only grabs a handle when it begins on a "TouchCollider". The handle is
-				// stored under the touch's index in this frame's list, and interfaceTouch has five
-				// slots.
+				// stored under the touch's finger id.
 				if(Physics.Raycast(ray,out hit, Mathf.Infinity, layerMask)){
 					if(hit.collider.tag == "TouchCollider"){
 						interfaceTouch[i] = hit.collider.gameObject;
@@ -429,7 +432,7 @@ public class TouchController : MonoBehaviour {
 											print ("未処理）左右の可動リミット計算をinverseモードで計算し直せば左側の範囲の斑を解消できる");
 										}
 										if(!sideLimit){
-											interfaceIK[0].transform.localRotation = Quaternion.Slerp(interfaceTouch[(int)interfaceTouch[i].GetComponent<TouchInterface>().bodyParts].transform.localRotation, Quaternion.LookRotation(GetNormal(p1,p0,p2)),Time.time*0.1f);
+											interfaceIK[0].transform.localRotation = Quaternion.Slerp(interfaceIK[(int)interfaceTouch[i].GetComponent<TouchInterface>().bodyParts].transform.localRotation, Quaternion.LookRotation(GetNormal(p1,p0,p2)),Time.time*0.1f);
 										}
 										if(MonoSingleton<MasterController>.instance.debug){
 											Debug.DrawLine(p0, p1);

@@ -101,6 +101,8 @@ namespace Tests
 			h.Run ("touch 0 ended " + At (-1.08f, 0.07f));
 			Assert.Equal ("Hold", Top ("ArmLeft"));
 			Assert.Equal (MoveStyle.FourPoint, Climber.moveState);
+			// The grip sensor sits on the hand bone.
+			Near (GameObject.Find ("DEF-hand_L").transform.position, GameObject.Find ("GripSensor(ArmLeft)").transform.position);
 			Assert.Equal (1, Score.holdCount);
 			Assert.Equal (new[] { GameObject.Find ("Hold(1)").GetComponent<HoldPoint> ().holdPointId }, Score.listUseHold);
 			// The touch icon sits over the handle.
@@ -150,6 +152,24 @@ namespace Tests
 			Assert.False (Avatar.GetBool ("RestRightArm"));
 			Assert.Equal ("Hold", Top ("ArmLeft"));
 			Assert.Equal (1f, Fill ("Gauge(TopArmRight)"));
+		}
+
+		// Handles are kept by finger id: when the first of two dragging fingers lifts, the second still moves and
+		// lets go of its limb; a sixth finger grabs nothing.
+		[Fact]
+		public void ASecondFingerKeepsItsLimbWhenTheFirstLifts ()
+		{
+			Level (StageID.TrainingGym, 0);
+			h.Run ("touch 0 began " + OnScreen ("InterfaceTouch(ArmLeft)"), "touch 1 began " + OnScreen ("InterfaceTouch(ArmRight)"));
+			h.Run ("touch 0 ended " + OnScreen ("InterfaceTouch(ArmLeft)"));
+			Vector3 offset = GameObject.Find ("InterfaceTouch(ArmRight)").GetComponent<TouchInterface> ().offset;
+			string to = At (0.05f + offset.x, 0.55f + offset.y);
+			h.Run ("touch 1 moved " + to, "touch 1 ended " + to);
+			Near (new Vector3 (0.05f, 0.55f, 4.15f), IK ("ArmRight"));
+			Assert.Equal ("Hold", Top ("ArmRight"));
+			h.Run ("touch 5 began " + OnScreen ("InterfaceTouch(LegLeft)"));
+			Assert.Equal ("Hold", Top ("LegLeft"));
+			Assert.DoesNotContain (h.Log, line => line.Contains ("Exception"));
 		}
 
 		[Fact]
@@ -228,6 +248,8 @@ namespace Tests
 			Assert.Equal (turn, GameObject.Find ("CameraPivot").transform.eulerAngles);
 			// CameraController's own pivot: 10 degrees a pixel on both swipes.
 			Assert.Equal (1000f % 360, GameObject.Find ("CameraOrbit").transform.eulerAngles.y, 2);
+			// The pitch clamped at -20 (kept as 340) stays there on the next swipe.
+			Assert.Equal (340f, GameObject.Find ("CameraOrbit").transform.eulerAngles.x, 2);
 
 			Vector3 moved = Camera.main.WorldToScreenPoint (GameObject.Find ("Goal(Clone)").transform.position);
 			Assert.True (Mathf.Abs (moved.y - goal.y) > 5);

@@ -369,12 +369,12 @@ namespace Tests
 		}
 
 		// TimeKeeper: training counts down from the limit, outdoor level 1 counts up from 0, the tutorial keeps 0.
-		// A fall costs 10 s; only in training (bouldering) may that end the game.
+		// A fall costs 10 s (counting up, 10 s more); only in training (bouldering) may that end the game.
 		[Theory]
 		[InlineData (StageID.TrainingGym, 0, 360f, -1, 20f, true, 10f)]
 		[InlineData (StageID.TrainingGym, 0, 360f, -1, 4f, false, 0f)]
 		[InlineData (StageID.Watchman, 0, 360f, -1, 4f, true, -6f)]
-		[InlineData (StageID.Tower, 1, 0f, 1, 20f, true, 10f)]
+		[InlineData (StageID.Tower, 1, 0f, 1, 20f, true, 30f)]
 		[InlineData (StageID.TutorilaStage, 0, 0f, 0, 4f, true, -6f)]
 		public void TimeKeeperCountsByStageAndChargesFalls (StageID stage, int level, float start, int direction, float left, bool goesOn, float after)
 		{
