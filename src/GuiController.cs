@@ -177,7 +177,7 @@ public class GuiController : MonoBehaviour
 		if (MasterController.instance.stageId != StageID.TutorilaStage) {
 			timer.text = string.Format ("{0:00}:{1:00}:{2:00}:{3:00}",
 			                        System.Math.Floor (timeKeeper.timer / 3600),
-			                        System.Math.Floor (timeKeeper.timer / 60), 
+			                        System.Math.Floor (timeKeeper.timer / 60 % 60), 
 			                        System.Math.Floor (timeKeeper.timer % 60), 
 			                        (timeKeeper.timer % 1) * 100);
 		}

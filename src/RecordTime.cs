@@ -40,7 +40,7 @@ public class RecordTime : MonoBehaviour {
 		// For example, 125.5 seconds shows as "00:02:05 50".
 		label.text = string.Format("{0:00}:{1:00}:{2:00} {3:00}" ,
                                         System.Math.Floor(recordTime / 3600),
-                                        System.Math.Floor(recordTime / 60),
+                                        System.Math.Floor(recordTime / 60 % 60),
                                         System.Math.Floor(recordTime % 60),
                                         ((recordTime % 1) * 100));
 	}

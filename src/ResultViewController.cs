@@ -51,7 +51,7 @@ public class ResultViewController : MonoBehaviour {
 				// The timer counts down from 360 here, so this turns it into time used. For
 				// example, 300 left gives "00:01:00 00".
 				resultTimer = (360.0f) - (resultTimer);
-				labelResultData[6].text = string.Format("{0:00}:{1:00}:{2:00} {3:00}" ,System.Math.Floor(resultTimer / 3600),System.Math.Floor(resultTimer / 60),System.Math.Floor(resultTimer % 60), ((resultTimer % 1) * 100));
+				labelResultData[6].text = string.Format("{0:00}:{1:00}:{2:00} {3:00}" ,System.Math.Floor(resultTimer / 3600),System.Math.Floor(resultTimer / 60 % 60),System.Math.Floor(resultTimer % 60), ((resultTimer % 1) * 100));
 
 				// Marked as best when the time is no longer than the stored PlayerPrefs time.
 				if(scoreKeeper.goalCheck && resultTimer <= PlayerPrefs.GetFloat("timeTraining_" + MonoSingleton<MasterController>.instance.stageLevel)){
@@ -68,10 +68,10 @@ public class ResultViewController : MonoBehaviour {
 				{
 					labelResultData[0].text = TextTable.text[88, (int)MonoSingleton<OptionSetting>.instance.language].ToString();
                     resultTimer = (360.0f) - (resultTimer);
-					labelResultData[6].text = string.Format("{0:00}:{1:00}:{2:00} {3:00}" ,System.Math.Floor(resultTimer / 3600),System.Math.Floor(resultTimer / 60),System.Math.Floor(resultTimer % 60), ((resultTimer % 1) * 100));
+					labelResultData[6].text = string.Format("{0:00}:{1:00}:{2:00} {3:00}" ,System.Math.Floor(resultTimer / 3600),System.Math.Floor(resultTimer / 60 % 60),System.Math.Floor(resultTimer % 60), ((resultTimer % 1) * 100));
 				}else{
 					labelResultData[0].text = TextTable.text[89, (int)MonoSingleton<OptionSetting>.instance.language].ToString();
-					labelResultData[6].text = string.Format("{0:00}:{1:00}:{2:00} {3:00}" ,System.Math.Floor(resultTimer / 3600),System.Math.Floor(resultTimer / 60),System.Math.Floor(resultTimer % 60), ((resultTimer % 1) * 100));
+					labelResultData[6].text = string.Format("{0:00}:{1:00}:{2:00} {3:00}" ,System.Math.Floor(resultTimer / 3600),System.Math.Floor(resultTimer / 60 % 60),System.Math.Floor(resultTimer % 60), ((resultTimer % 1) * 100));
 				}
 				if(scoreKeeper.goalCheck && resultTimer <= PlayerPrefs.GetFloat("timeWatchman_" + MonoSingleton<MasterController>.instance.stageLevel)){
 					labelResultData[7].text = "[FF0000]Best Record[FFFFFF]";
@@ -84,10 +84,10 @@ public class ResultViewController : MonoBehaviour {
 				if (MonoSingleton<MasterController>.instance.stageLevel == 0){
 					labelResultData[0].text = TextTable.text[88, (int)MonoSingleton<OptionSetting>.instance.language].ToString();
 					resultTimer = (360.0f) - (resultTimer);
-					labelResultData[6].text = string.Format("{0:00}:{1:00}:{2:00} {3:00}" ,System.Math.Floor(resultTimer / 3600),System.Math.Floor(resultTimer / 60),System.Math.Floor(resultTimer % 60), ((resultTimer % 1) * 100));
+					labelResultData[6].text = string.Format("{0:00}:{1:00}:{2:00} {3:00}" ,System.Math.Floor(resultTimer / 3600),System.Math.Floor(resultTimer / 60 % 60),System.Math.Floor(resultTimer % 60), ((resultTimer % 1) * 100));
 				}else{
 					labelResultData[0].text = TextTable.text[89, (int)MonoSingleton<OptionSetting>.instance.language].ToString();
-					labelResultData[6].text = string.Format("{0:00}:{1:00}:{2:00} {3:00}" ,System.Math.Floor(resultTimer / 3600),System.Math.Floor(resultTimer / 60),System.Math.Floor(resultTimer % 60), ((resultTimer % 1) * 100));
+					labelResultData[6].text = string.Format("{0:00}:{1:00}:{2:00} {3:00}" ,System.Math.Floor(resultTimer / 3600),System.Math.Floor(resultTimer / 60 % 60),System.Math.Floor(resultTimer % 60), ((resultTimer % 1) * 100));
 				}
                     
 				if(scoreKeeper.goalCheck && resultTimer <= PlayerPrefs.GetFloat("timeWoodsplitting_" + MonoSingleton<MasterController>.instance.stageLevel)){
@@ -101,10 +101,10 @@ public class ResultViewController : MonoBehaviour {
 				if (MonoSingleton<MasterController>.instance.stageLevel == 0){
 					labelResultData[0].text = TextTable.text[88, (int)MonoSingleton<OptionSetting>.instance.language].ToString();
 					resultTimer = (360.0f) - (resultTimer);
-					labelResultData[6].text = string.Format("{0:00}:{1:00}:{2:00} {3:00}" ,System.Math.Floor(resultTimer / 3600),System.Math.Floor(resultTimer / 60),System.Math.Floor(resultTimer % 60), ((resultTimer % 1) * 100));
+					labelResultData[6].text = string.Format("{0:00}:{1:00}:{2:00} {3:00}" ,System.Math.Floor(resultTimer / 3600),System.Math.Floor(resultTimer / 60 % 60),System.Math.Floor(resultTimer % 60), ((resultTimer % 1) * 100));
 				}else{
 					labelResultData[0].text = TextTable.text[89, (int)MonoSingleton<OptionSetting>.instance.language].ToString();
-					labelResultData[6].text = string.Format("{0:00}:{1:00}:{2:00} {3:00}" ,System.Math.Floor(resultTimer / 3600),System.Math.Floor(resultTimer / 60),System.Math.Floor(resultTimer % 60), ((resultTimer % 1) * 100));
+					labelResultData[6].text = string.Format("{0:00}:{1:00}:{2:00} {3:00}" ,System.Math.Floor(resultTimer / 3600),System.Math.Floor(resultTimer / 60 % 60),System.Math.Floor(resultTimer % 60), ((resultTimer % 1) * 100));
 				}
 				if(scoreKeeper.goalCheck && resultTimer <= PlayerPrefs.GetFloat("timeTower_" + MonoSingleton<MasterController>.instance.stageLevel)){
 					labelResultData[7].text = "[FF0000]Best Record[FFFFFF]";

@@ -78,10 +78,10 @@ public class TextTable : MonoBehaviour {
 		{	"最終課題",	"Final project",		"projet final",		"Abschlussarbeit",		"progetto definitivo",		"proyecto final",		"Окончательный проект",	"最终的项目",		"마지막 과제" },
 		{	"ホールド数に気をつけながら上手に計画を建てよう",	"Let Tateyo the route planning well and being careful to hold the number of",		"Laissez Tateyo planification de l'itinéraire bien et en prenant soin de maintenir le nombre de",		"Lassen Tateyo die Routenplanung und auch darauf achten, die Anzahl der zu halten",		"Lasciate Tateyo il percorso di pianificazione bene e facendo attenzione a contenere il numero di",		"Deje Tateyo la planificación de la ruta bien y con cuidado de mantener el número de",		"Пусть Tateyo планирует маршрут хорошо и будьте осторожны, чтобы держать количество",	"让Tateyo路线规划好，小心持有数量",		"홀드 개수에 조심하면서 잘 노선 계획을 세우자" },
 		// SELECT   INDOOR	
-		{	"Leg Left\u0003",	"Leg Left",		"jambe gauche",		"Leg Links",		"gamba Sinistra",		"Pierna Izquierda",		"нога Левая",	"左小腿",		"왼발" },
+		{	"Leg Left",	"Leg Left",		"jambe gauche",		"Leg Links",		"gamba Sinistra",		"Pierna Izquierda",		"нога Левая",	"左小腿",		"왼발" },
 		{	"Left Arm",	"Left Arm",		"bras gauche",		"Linker Arm",		"Braccio Sinistro",		"brazo Izquierdo",		"Левое плечо",	"左臂",		"왼팔" },
-		{	"Right \u0003\u0003Arm",	"Right \u0003\u0003Arm",		"bras droit",		"Rechter Arm",		"Braccio destro",		"brazo derecho",		"Правая рука",	"右臂",		"오른팔" },
-		{	"Leg \u0003Right",	"Leg \u0003Right",		"pied droit",		"Rechter Fuß",		"piede destro",		"pie Derecho",		"Правая нога",	"右脚",		"오른발" },
+		{	"Right Arm",	"Right Arm",		"bras droit",		"Rechter Arm",		"Braccio destro",		"brazo derecho",		"Правая рука",	"右臂",		"오른팔" },
+		{	"Leg Right",	"Leg Right",		"pied droit",		"Rechter Fuß",		"piede destro",		"pie Derecho",		"Правая нога",	"右脚",		"오른발" },
 		{	"Goal Direction",	"Goal Direction",		"Direction de l'objectif",		"Richtung Tor",		"Senso del gol",		"Dirección de la meta",		"Направление цели",	"目标方向",		"골의 방향" },
 		// MENU
 		{	"Camera",		"Video recording",		"L'enregistrement vidéo",			"Video-Aufzeichnung",		"registrazione video",			"La grabación de vídeo",	"видеозапись",	"视频录制",		"녹화" },
@@ -111,7 +111,7 @@ public class TextTable : MonoBehaviour {
 		{	"いい感じ",	"Good!",		"Good!",			"groß",		"grande",			"gran",	"большой",	"大",	"좋은 느낌" },
 		{	"さらに上を目指そう！",	"Aim on further",		"Viser plus loin",			"Ziel der weiteren",		"Puntare su un ulteriore",			"Apunte sobre una mayor",	"Цель по дальнейшему",	"进一步的目标上",	"한층 더 위를 목표로하자" },
 		{	"その調子〜！",	"The tone",		"le ton",			"Der Ton",		"il tono",			"El tono",	"тон",	"基调",	"저 곡" },
-		{	"遂にここまできたか",	"How have we come here at last",		"Comment sommes-nous arrivés ici à la fin",			"Wie sind wir hierher kommen endlich",		"Come siamo venuti qui, finalmente",			"¿Cómo hemos llegado aquí, al fin",	"Как мы пришли вот наконец",	"我们如何来到这里，最后",	"korea" },
+		{	"遂にここまできたか",	"How have we come here at last",		"Comment sommes-nous arrivés ici à la fin",			"Wie sind wir hierher kommen endlich",		"Come siamo venuti qui, finalmente",			"¿Cómo hemos llegado aquí, al fin",	"Как мы пришли вот наконец",	"我们如何来到这里，最后",	"드디어 여기까지 왔는가" },
 		{	"君は天才だ！",	"You're a genius",		"Vous êtes un génie",			"Du bist ein Genie",		"Sei un genio",			"Eres un genio",	"Ты гений",	"你是个天才",	"넌 천재 야" },
 		{	"もう、誰にも止められない",	"Another, can not be stopped by anyone",		"Un autre, ne peut être arrêtée par personne",			"Ein weiterer, nicht von jedermann gestoppt",		"Un altro, non può essere fermato da chiunque",			"Otro, no puede ser detenido por cualquier persona",	"Другой, не может быть остановлен любым",	"另外，不能被任何人停止",	"다른 누구에게도 멈출 수없는" },
 		{	"参加賞\u3000ドリンク１本",	"Prize for participation 1 drink",		"Prix \u200B\u200Bde participation 1 boisson",			"Preis für die Teilnahme 1 Getränk",		"Premio per la partecipazione 1 bevanda",			"Premio a la participación 1 bebida",	"Приз за участие 1 напиток",	"参加者纪念奖 一杯酒",	"참가 상 음료 1 개" },
