@@ -25,7 +25,6 @@ public class TitleTopController : MonoBehaviour {
 	private string resetError;
 
 	//アカウント作成画面名入力名前パスワード
-	//アカウント作成画面名入力名前パスワード
 	private void Start () {
 		root = GameObject.Find("UI Root").transform;
 		acc = new UIInputJp[5];
@@ -64,7 +63,6 @@ public class TitleTopController : MonoBehaviour {
 		yield return null;
 	}
 
-	//アカウント新規登録リクエスト
 	//アカウント新規登録リクエスト
 	public IEnumerator Resistration (){
 		Debug.Log("Resistration:");
@@ -136,7 +134,6 @@ public class TitleTopController : MonoBehaviour {
 	}
 
 	//ユーザー登録
-	//ユーザー登録
 	public void CallAddCharacrer (string nameError,string passError) {
 		Debug.Log("CallAddCharacrer");
 		anchorAlert.SetActive(false);
@@ -159,7 +156,6 @@ public class TitleTopController : MonoBehaviour {
 		errorLabel2.text = passError;
 	}
 	//パスワード再設定画面表示
-	//パスワード再設定画面表示
 	public void CallResetPassword ( string error ) {
 		Debug.Log("CallAdCallResetPassword");
 		anchorAlert.SetActive(false);
@@ -181,7 +177,6 @@ public class TitleTopController : MonoBehaviour {
 	}
 
 	
-	//利用規約・プライバシーポリシーに同意する場合は確認日を更新
 	//利用規約・プライバシーポリシーに同意する場合は確認日を更新
 	public IEnumerator CheckAgreement () {
 		Debug.Log("CheckAgreement:同意事項に確認日を更新する");
@@ -219,7 +214,6 @@ public class TitleTopController : MonoBehaviour {
 		StartCoroutine(MonoSingleton<MasterController>.instance.Initialize(1));
 	}
 
-	//パスワード再設定リクエスト
 	//パスワード再設定リクエスト
 	public IEnumerator ResetAccount () {
 		Debug.Log("ResetPassword:");
@@ -281,7 +275,6 @@ public class TitleTopController : MonoBehaviour {
 	}
 
 	//IDでログイン画面表示
-	//IDでログイン画面表示
 	public void CallLogin (){
 		anchorAlert.SetActive(false);
 		anchorAgreement.SetActive(false);
@@ -295,7 +288,6 @@ public class TitleTopController : MonoBehaviour {
 		anchorResponse.SetActive(false);
 	}
 
-	//JSON値セット
 	//JSON値セット
 	void JsonParse( int level, Dictionary<string, object> dictToParse ) {
 			if( dictToParse != null ) {
@@ -340,7 +332,6 @@ public class TitleTopController : MonoBehaviour {
 	}
 
 	// レスポンス表示
-	// レスポンス表示
 	public void CallResponse (string text1,string text2) {
 		anchorAlert.SetActive(false);
 		anchorAgreement.SetActive(false);
@@ -356,7 +347,6 @@ public class TitleTopController : MonoBehaviour {
 		label.text = text1 + "\n" + text2;
 	}
 
-	// 最初からの起動
 	// 最初からの起動
 	public IEnumerator OpenStartMenu () {
 		yield return null;
@@ -374,7 +364,6 @@ public class TitleTopController : MonoBehaviour {
 	}
 
 	// TOPニュース表示
-	// TOPニュース表示
 	public void GetNews(){
 		UILabel label = anchorTitleMenu.transform.FindChild("Scroll View/Label(News)").GetComponent<UILabel>();
 		label.text = MonoSingleton<MasterController>.instance.news;
@@ -382,7 +371,6 @@ public class TitleTopController : MonoBehaviour {
 		label.gameObject.transform.localPosition = new Vector3(-274,756,0);
 	}
 
-	// 利用規約などをアクションなしで表示
 	// 利用規約などをアクションなしで表示
 	public void CallAlert () {
 		Debug.Log("CallAlert");
@@ -453,7 +441,6 @@ public class TitleTopController : MonoBehaviour {
 	}
 
 	//プライバシーポリシー表示
-	//プライバシーポリシー表示
 		public void CallPrivacyPolicies () {
 		Debug.Log("CallPrivacyPolicies");
 		anchorAlert.SetActive(false);
@@ -476,7 +463,6 @@ public class TitleTopController : MonoBehaviour {
 
 
 
-	//メソッド：高さの再調整
 	//メソッド：高さの再調整
 	private void ResizeHeight(UILabel label,string _text,Transform target){
 		UILabel uiLabel = target.GetComponent<UILabel>();
