@@ -19,10 +19,10 @@ public class DirectionMarker : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		Vector3 pl = uiCamera.WorldToScreenPoint (playerPosition.position);
-		Vector3 er = uiCamera.WorldToScreenPoint (goalPosition.position);
+		Vector3 playerScreen = uiCamera.WorldToScreenPoint (playerPosition.position);
+		Vector3 goalScreen = uiCamera.WorldToScreenPoint (goalPosition.position);
 		// For example, a goal straight above the player gives 90 degrees and a z rotation of 0.
-		float myAng = Mathf.Atan2 (er.y - pl.y, er.x - pl.x);
+		float myAng = Mathf.Atan2 (goalScreen.y - playerScreen.y, goalScreen.x - playerScreen.x);
 		float myDeg = myAng * Mathf.Rad2Deg;
 				
 		// Atan2 returns -180..180, so this shifts the result into 0..360.
@@ -31,10 +31,10 @@ public class DirectionMarker : MonoBehaviour {
 		}
 
 		Vector3 fwd = playerPosition.TransformDirection (Vector3.forward);		
-		Vector3 tarDir = new Vector3 (pl.x, pl.y, 0.0f) - new Vector3 (er.x, er.y, 0.0f); 
-		float dotProd = Vector3.Angle (fwd, tarDir);
+		Vector3 tarDir = new Vector3 (playerScreen.x, playerScreen.y, 0.0f) - new Vector3 (goalScreen.x, goalScreen.y, 0.0f); 
+		float angleFromForward = Vector3.Angle (fwd, tarDir);
 			
-		if (Mathf.Abs (dotProd) <= 90.0f) {
+		if (Mathf.Abs (angleFromForward) <= 90.0f) {
 			transform.localEulerAngles = new Vector3 (0, 0, myDeg - 90.0f);	
 		} else {
 			transform.localEulerAngles = new Vector3 (0, 0, myDeg + 90.0f);

@@ -23,12 +23,12 @@ public class LoadBalance : MonoBehaviour {
 	void Update () {
 		Vector3 upPoint = Vector3.zero;
 		Vector3 downPoint = Vector3.zero;
-		float upDistanceFromNeck = 0;
-		float downDistanceFromNeck = 0;
+		float leftHandDistanceFromNeck = 0;
+		float rightHandDistanceFromNeck = 0;
 		float upPartsLoad = 0;
 		float downPartsLoad = 0;
-		float distanceHip = 0;
-		float distanceleg = 0;
+		float leftFootDistanceFromHip = 0;
+		float rightFootDistanceFromHip = 0;
 		float upDistanceFromHip = 0;
 		float downDistanceFromHip = 0;
 
@@ -39,15 +39,15 @@ public class LoadBalance : MonoBehaviour {
 			/* upPoint & downPoint Setting */
 			upPoint = (targetIKpoint[1].position + targetIKpoint[2].position) / 2;
 			
-			/* upDistanceFromNeck & downDistanceFromNeck Setting */
-			upDistanceFromNeck = Vector3.Distance(targetIKpoint[5].position,targetIKpoint[1].position); /* 首から左手の距離 */
-			downDistanceFromNeck = Vector3.Distance(targetIKpoint[5].position,targetIKpoint[2].position); /* 首から右手の距離 */
+			/* leftHandDistanceFromNeck & rightHandDistanceFromNeck Setting */
+			leftHandDistanceFromNeck = Vector3.Distance(targetIKpoint[5].position,targetIKpoint[1].position); /* 首から左手の距離 */
+			rightHandDistanceFromNeck = Vector3.Distance(targetIKpoint[5].position,targetIKpoint[2].position); /* 首から右手の距離 */
 
 			// Two limbs share by inverse distance, so the nearer one takes more and the pair sums
 			// to 1. With neck-to-left 0.3 and neck-to-right 0.7, left gets 1 - 0.3/1.0 = 0.7 and
 			// right gets 0.3. If both distances are zero, the float division gives NaN.
-			playerController.loadBalance[0] = 1 - upDistanceFromNeck / (upDistanceFromNeck + downDistanceFromNeck);	/* 左手の荷重率 */
-			playerController.loadBalance[1] = 1 - downDistanceFromNeck / (upDistanceFromNeck + downDistanceFromNeck);	/* 右手の荷重率 */
+			playerController.loadBalance[0] = 1 - leftHandDistanceFromNeck / (leftHandDistanceFromNeck + rightHandDistanceFromNeck);	/* 左手の荷重率 */
+			playerController.loadBalance[1] = 1 - rightHandDistanceFromNeck / (leftHandDistanceFromNeck + rightHandDistanceFromNeck);	/* 右手の荷重率 */
 			playerController.loadBalance[2] = 0; 													/* 左足の荷重率 */
 			playerController.loadBalance[3] = 0; 													/* 右足の荷重率 */
 			break;
@@ -57,9 +57,9 @@ public class LoadBalance : MonoBehaviour {
 			upPoint = (targetIKpoint[1].position + targetIKpoint[2].position) / 2;
 			downPoint = targetIKpoint[3].position;
 			
-			/* upDistanceFromNeck & downDistanceFromNeck Setting */
-			upDistanceFromNeck = Vector3.Distance(targetIKpoint[5].position,targetIKpoint[1].position);		/* 首から左手の距離 */
-			downDistanceFromNeck = Vector3.Distance(targetIKpoint[5].position,targetIKpoint[2].position);	/* 首から右手の距離 */
+			/* leftHandDistanceFromNeck & rightHandDistanceFromNeck Setting */
+			leftHandDistanceFromNeck = Vector3.Distance(targetIKpoint[5].position,targetIKpoint[1].position);		/* 首から左手の距離 */
+			rightHandDistanceFromNeck = Vector3.Distance(targetIKpoint[5].position,targetIKpoint[2].position);	/* 首から右手の距離 */
 			
 			/* upPartsLoad & downPartsLoad Setting */
 			upDistanceFromHip = Vector3.Distance(targetIKpoint[0].position,upPoint);	/* 股から両手の距離 */
@@ -73,8 +73,8 @@ public class LoadBalance : MonoBehaviour {
 			
 			// The upper half is split between the hands by the same neck-distance rule, so the two
 			// hands always sum to upPartsLoad.
-			playerController.loadBalance[0] = upPartsLoad * (1 - upDistanceFromNeck / (upDistanceFromNeck + downDistanceFromNeck));	/* 左手の荷重率 */
-			playerController.loadBalance[1] = upPartsLoad * (1 - downDistanceFromNeck / (upDistanceFromNeck + downDistanceFromNeck));	/* 右手の荷重率 */
+			playerController.loadBalance[0] = upPartsLoad * (1 - leftHandDistanceFromNeck / (leftHandDistanceFromNeck + rightHandDistanceFromNeck));	/* 左手の荷重率 */
+			playerController.loadBalance[1] = upPartsLoad * (1 - rightHandDistanceFromNeck / (leftHandDistanceFromNeck + rightHandDistanceFromNeck));	/* 右手の荷重率 */
 			// Only one foot holds, so it takes the whole lower share and the free foot gets 0.
 			playerController.loadBalance[2] = downPartsLoad; 																			/* 左足の荷重率 */
 			playerController.loadBalance[3] = 0; 																						/* 右足の荷重率 */
@@ -85,17 +85,17 @@ public class LoadBalance : MonoBehaviour {
 			upPoint = (targetIKpoint[1].position + targetIKpoint[2].position) / 2;
 			downPoint = targetIKpoint[4].position;
 			
-			/* upDistanceFromNeck & downDistanceFromNeck Setting */
-			upDistanceFromNeck = Vector3.Distance(targetIKpoint[5].position,targetIKpoint[1].position);		/* 首から左手の距離 */
-			downDistanceFromNeck = Vector3.Distance(targetIKpoint[5].position,targetIKpoint[2].position);	/* 首から右手の距離 */
+			/* leftHandDistanceFromNeck & rightHandDistanceFromNeck Setting */
+			leftHandDistanceFromNeck = Vector3.Distance(targetIKpoint[5].position,targetIKpoint[1].position);		/* 首から左手の距離 */
+			rightHandDistanceFromNeck = Vector3.Distance(targetIKpoint[5].position,targetIKpoint[2].position);	/* 首から右手の距離 */
 			
 			/* upPartsLoad & downPartsLoad Setting */
 			upDistanceFromHip = Vector3.Distance(targetIKpoint[0].position,upPoint);	/* 股から両手の距離 */
 			downDistanceFromHip = Vector3.Distance(targetIKpoint[0].position,downPoint);	/* 股から右足の距離 */
 			upPartsLoad = playerController.weightBalance[0] - upDistanceFromHip / (upDistanceFromHip + downDistanceFromHip);	/* 上体と下体の荷重率 */
 			downPartsLoad = playerController.weightBalance[1] - downDistanceFromHip / (upDistanceFromHip + downDistanceFromHip);	/* 下体と上体の荷重率 */
-			playerController.loadBalance[0] = upPartsLoad * (1 - upDistanceFromNeck / (upDistanceFromNeck + downDistanceFromNeck));	/* 左手の荷重率 */
-			playerController.loadBalance[1] = upPartsLoad * (1 - downDistanceFromNeck / (upDistanceFromNeck + downDistanceFromNeck));	/* 右手の荷重率 */
+			playerController.loadBalance[0] = upPartsLoad * (1 - leftHandDistanceFromNeck / (leftHandDistanceFromNeck + rightHandDistanceFromNeck));	/* 左手の荷重率 */
+			playerController.loadBalance[1] = upPartsLoad * (1 - rightHandDistanceFromNeck / (leftHandDistanceFromNeck + rightHandDistanceFromNeck));	/* 右手の荷重率 */
 			playerController.loadBalance[2] = 0; 																						/* 左足の荷重率 */
 			playerController.loadBalance[3] = downPartsLoad; 																			/* 右足の荷重率 */
 			break;
@@ -115,18 +115,18 @@ public class LoadBalance : MonoBehaviour {
 			upPartsLoad = playerController.weightBalance[0] - upDistanceFromHip / (upDistanceFromHip + downDistanceFromHip);	/* 上体と下体の荷重率 */
 			downPartsLoad = playerController.weightBalance[1] - downDistanceFromHip / (upDistanceFromHip + downDistanceFromHip);	/* 下体と上体の荷重率 */
 
-			upDistanceFromNeck = Vector3.Distance(targetIKpoint[5].position,targetIKpoint[1].position);				/* 首から左手の距離 */
-			downDistanceFromNeck = Vector3.Distance(targetIKpoint[5].position,targetIKpoint[2].position);			/* 首から右手の距離 */
-			distanceHip = Vector3.Distance(targetIKpoint[0].position,targetIKpoint[3].position);				/* 股から左足の距離 */
-			distanceleg = Vector3.Distance(targetIKpoint[0].position,targetIKpoint[4].position);				/* 股から右足の距離 */
+			leftHandDistanceFromNeck = Vector3.Distance(targetIKpoint[5].position,targetIKpoint[1].position);				/* 首から左手の距離 */
+			rightHandDistanceFromNeck = Vector3.Distance(targetIKpoint[5].position,targetIKpoint[2].position);			/* 首から右手の距離 */
+			leftFootDistanceFromHip = Vector3.Distance(targetIKpoint[0].position,targetIKpoint[3].position);				/* 股から左足の距離 */
+			rightFootDistanceFromHip = Vector3.Distance(targetIKpoint[0].position,targetIKpoint[4].position);				/* 股から右足の距離 */
 			
-			playerController.loadBalance[0] = upPartsLoad * (1 - upDistanceFromNeck / (upDistanceFromNeck + downDistanceFromNeck));	/* 左手の荷重率 */
-			playerController.loadBalance[1] = upPartsLoad * (1 - downDistanceFromNeck / (upDistanceFromNeck + downDistanceFromNeck));	/* 右手の荷重率 */
+			playerController.loadBalance[0] = upPartsLoad * (1 - leftHandDistanceFromNeck / (leftHandDistanceFromNeck + rightHandDistanceFromNeck));	/* 左手の荷重率 */
+			playerController.loadBalance[1] = upPartsLoad * (1 - rightHandDistanceFromNeck / (leftHandDistanceFromNeck + rightHandDistanceFromNeck));	/* 右手の荷重率 */
 			// Feet use the inverse rule against the hip. With hip-to-left-toe 0.2 and
 			// hip-to-right-toe 0.6, the left foot gets downPartsLoad × 0.75 and the right foot
 			// gets downPartsLoad × 0.25.
-			playerController.loadBalance[2] = downPartsLoad * (1 - distanceHip / (distanceHip + distanceleg)); 							/* 左足の荷重率 */
-			playerController.loadBalance[3] = downPartsLoad * (1 - distanceleg / (distanceHip + distanceleg)); 							/* 右足の荷重率 */
+			playerController.loadBalance[2] = downPartsLoad * (1 - leftFootDistanceFromHip / (leftFootDistanceFromHip + rightFootDistanceFromHip)); 							/* 左足の荷重率 */
+			playerController.loadBalance[3] = downPartsLoad * (1 - rightFootDistanceFromHip / (leftFootDistanceFromHip + rightFootDistanceFromHip)); 							/* 右足の荷重率 */
 			break;
 
 		case MoveStyle.LeftHand:
@@ -192,15 +192,15 @@ public class LoadBalance : MonoBehaviour {
 			upPartsLoad = playerController.weightBalance[0] - upDistanceFromHip / (upDistanceFromHip + downDistanceFromHip);	/* 上体と下体の荷重率 */
 			downPartsLoad = playerController.weightBalance[1] - downDistanceFromHip / (upDistanceFromHip + downDistanceFromHip);	/* 下体と上体の荷重率 */
 		
-			distanceHip = Vector3.Distance(targetIKpoint[0].position,targetIKpoint[3].position);						/* 股から左足の距離 */
-			distanceleg = Vector3.Distance(targetIKpoint[0].position,targetIKpoint[4].position);						/* 股から右足の距離 */
+			leftFootDistanceFromHip = Vector3.Distance(targetIKpoint[0].position,targetIKpoint[3].position);						/* 股から左足の距離 */
+			rightFootDistanceFromHip = Vector3.Distance(targetIKpoint[0].position,targetIKpoint[4].position);						/* 股から右足の距離 */
 			
 			// The single hand keeps the whole upper share, and only the feet are split by hip
 			// distance.
 			playerController.loadBalance[0] = upPartsLoad; 																/* 左手の荷重率 */
 			playerController.loadBalance[1] = 0; 																		/* 右手の荷重率 */
-			playerController.loadBalance[2] = downPartsLoad * (1 - distanceHip / (distanceHip + distanceleg)); 			/* 左足の荷重率 */
-			playerController.loadBalance[3] = downPartsLoad * (1 - distanceleg / (distanceHip + distanceleg)); 			/* 右足の荷重率 */
+			playerController.loadBalance[2] = downPartsLoad * (1 - leftFootDistanceFromHip / (leftFootDistanceFromHip + rightFootDistanceFromHip)); 			/* 左足の荷重率 */
+			playerController.loadBalance[3] = downPartsLoad * (1 - rightFootDistanceFromHip / (leftFootDistanceFromHip + rightFootDistanceFromHip)); 			/* 右足の荷重率 */
 			break;
 
 		case MoveStyle.RightHand:
@@ -266,15 +266,15 @@ public class LoadBalance : MonoBehaviour {
 			upPartsLoad = playerController.weightBalance[0] - upDistanceFromHip / (upDistanceFromHip + downDistanceFromHip);	/* 上体と下体の荷重率 */
 			downPartsLoad = playerController.weightBalance[1] - downDistanceFromHip / (upDistanceFromHip + downDistanceFromHip);	/* 下体と上体の荷重率 */
 
-			distanceHip = Vector3.Distance(targetIKpoint[0].position,targetIKpoint[3].position);						/* 股から左足の距離 */
-			distanceleg = Vector3.Distance(targetIKpoint[0].position,targetIKpoint[4].position);						/* 股から右足の距離 */
+			leftFootDistanceFromHip = Vector3.Distance(targetIKpoint[0].position,targetIKpoint[3].position);						/* 股から左足の距離 */
+			rightFootDistanceFromHip = Vector3.Distance(targetIKpoint[0].position,targetIKpoint[4].position);						/* 股から右足の距離 */
 
 			// The right hand keeps the whole upper share, and the feet split the lower share as in
 			// the four-point case.
 			playerController.loadBalance[0] = 0; 																		/* 左手の荷重率 */
 			playerController.loadBalance[1] = upPartsLoad; 																/* 右手の荷重率 */
-			playerController.loadBalance[2] = downPartsLoad * (1 - distanceHip / (distanceHip + distanceleg)); 			/* 左足の荷重率 */
-			playerController.loadBalance[3] = downPartsLoad * (1 - distanceleg / (distanceHip + distanceleg)); 			/* 右足の荷重率 */
+			playerController.loadBalance[2] = downPartsLoad * (1 - leftFootDistanceFromHip / (leftFootDistanceFromHip + rightFootDistanceFromHip)); 			/* 左足の荷重率 */
+			playerController.loadBalance[3] = downPartsLoad * (1 - rightFootDistanceFromHip / (leftFootDistanceFromHip + rightFootDistanceFromHip)); 			/* 右足の荷重率 */
 			break;
 		}
 	}

@@ -57,9 +57,9 @@ public class TouchController : MonoBehaviour {
 				SphereCollider bodyR = bodyRobj.AddComponent<SphereCollider>();
 				bodyR.isTrigger = true;
 				bodyR.radius = 0.45f;
-				GameObject bodySphere = new GameObject("RayOrigin");
-				bodySphere.transform.parent = bodyRobj.transform;
-				bodySphere.transform.localPosition = new Vector3(-0.68f,0.2f,-2f);
+				GameObject bodyRayOrigin = new GameObject("RayOrigin");
+				bodyRayOrigin.transform.parent = bodyRobj.transform;
+				bodyRayOrigin.transform.localPosition = new Vector3(-0.68f,0.2f,-2f);
 
 				interfaceIK[0].gameObject.name = "InterfaceIK(Body)";
 				interfaceIK[0].transform.position = new Vector3(0,0.38f,4.15f);
@@ -90,29 +90,29 @@ public class TouchController : MonoBehaviour {
 				limitTarget[3] = bodyLimitRL.transform;
 				break;
 			case 1:
-				GameObject robj = new GameObject("InterfaceTouch(ArmLeft)");
-				robj.transform.position = new Vector3(-0.80f, 0.20f, 4.15f);
-				robj.tag = "TouchCollider";
-				robj.layer = 9;
-				TouchInterface rtouch = robj.AddComponent<TouchInterface>();
-				rtouch.bodyParts = BodyParts.ArmLeft;
+				GameObject lobj = new GameObject("InterfaceTouch(ArmLeft)");
+				lobj.transform.position = new Vector3(-0.80f, 0.20f, 4.15f);
+				lobj.tag = "TouchCollider";
+				lobj.layer = 9;
+				TouchInterface ltouch = lobj.AddComponent<TouchInterface>();
+				ltouch.bodyParts = BodyParts.ArmLeft;
 				// The handle's offset and its RayOrigin child's local position are negatives of
 				// each other in x and y. The ray therefore starts back at the limb's spot, 2 units
 				// toward -z, not where the finger is.
-				rtouch.offset = new Vector3(-0.73f, -0.83f, 0);
-				SphereCollider rt = robj.AddComponent<SphereCollider>();
-				rt.isTrigger = true;
-				rt.radius = 0.4f;
-				GameObject sphere = new GameObject("RayOrigin");
-				sphere.transform.parent = robj.transform;
-				sphere.transform.localPosition = new Vector3(0.73f, 0.83f, -2);
+				ltouch.offset = new Vector3(-0.73f, -0.83f, 0);
+				SphereCollider lt = lobj.AddComponent<SphereCollider>();
+				lt.isTrigger = true;
+				lt.radius = 0.4f;
+				GameObject rayOrigin = new GameObject("RayOrigin");
+				rayOrigin.transform.parent = lobj.transform;
+				rayOrigin.transform.localPosition = new Vector3(0.73f, 0.83f, -2);
 				
 				interfaceIK[1].gameObject.name = "InterfaceIK(ArmLeft)";
 				interfaceIK[1].gameObject.layer = 9;
 				interfaceIK[1].transform.position = new Vector3(-0.25f,0.4f,4.15f);
 				ikTarget[1].transform.localEulerAngles = new Vector3(-90,10,-90+ 89.9f);
 				ikTarget[1].transform.localPosition = new Vector3(0 ,0 , 0);
-				rtouch.ikTarget = interfaceIK[1].gameObject;
+				ltouch.ikTarget = interfaceIK[1].gameObject;
 				
 				//GripSensor for Arm left
 				GameObject lGrip = new GameObject("GripSensor(ArmLeft)");
@@ -131,26 +131,26 @@ public class TouchController : MonoBehaviour {
 				lGripSensor.bodyParts = BodyParts.ArmLeft;
 				break;
 			case 2:
-				GameObject lobj = new GameObject("InterfaceTouch(ArmRight)");
-			    lobj.transform.position = new Vector3(0.8f, 0.2f, 4.15f);
-				lobj.tag = "TouchCollider";
-				lobj.layer = 9;
-				TouchInterface ltouch = lobj.AddComponent<TouchInterface>();
-				ltouch.bodyParts = BodyParts.ArmRight;
-				ltouch.offset = new Vector3(0.73f, -0.83f, 0);
-				SphereCollider lt = lobj.AddComponent<SphereCollider>();
-				lt.isTrigger = true;
-				lt.radius = 0.4f;
-				sphere = new GameObject("RayOrigin");
-				sphere.transform.parent = lobj.transform;
-				sphere.transform.localPosition = new Vector3(-0.73f, 0.83f, -2);
+				GameObject robj = new GameObject("InterfaceTouch(ArmRight)");
+			    robj.transform.position = new Vector3(0.8f, 0.2f, 4.15f);
+				robj.tag = "TouchCollider";
+				robj.layer = 9;
+				TouchInterface rtouch = robj.AddComponent<TouchInterface>();
+				rtouch.bodyParts = BodyParts.ArmRight;
+				rtouch.offset = new Vector3(0.73f, -0.83f, 0);
+				SphereCollider rt = robj.AddComponent<SphereCollider>();
+				rt.isTrigger = true;
+				rt.radius = 0.4f;
+				rayOrigin = new GameObject("RayOrigin");
+				rayOrigin.transform.parent = robj.transform;
+				rayOrigin.transform.localPosition = new Vector3(-0.73f, 0.83f, -2);
 
 				interfaceIK[2].gameObject.name = "InterfaceIK(ArmRight)";
 				interfaceIK[2].gameObject.layer = 9;
 				interfaceIK[2].transform.position = new Vector3(0.25f,0.4f,4.15f);
 				ikTarget[2].transform.localEulerAngles = new Vector3(-90,-10,-90+ 89.9f);
 				ikTarget[2].transform.localPosition = new Vector3(0 ,0 , 0);
-				ltouch.ikTarget = interfaceIK[2].gameObject;
+				rtouch.ikTarget = interfaceIK[2].gameObject;
 
 				//GripSensor for Arm right
 				GameObject rGrip = new GameObject("GripSensor(ArmRight)");
@@ -177,9 +177,9 @@ public class TouchController : MonoBehaviour {
 				SphereCollider lrt = lrobj.AddComponent<SphereCollider>();
 				lrt.isTrigger = true;
 				lrt.radius = 0.4f;
-				sphere = new GameObject("RayOrigin");
-				sphere.transform.parent = lrobj.transform;
-				sphere.transform.localPosition = new Vector3(0.53f, 0.83f, -2);
+				rayOrigin = new GameObject("RayOrigin");
+				rayOrigin.transform.parent = lrobj.transform;
+				rayOrigin.transform.localPosition = new Vector3(0.53f, 0.83f, -2);
 				
 				interfaceIK[3].gameObject.name = "InterfaceIK(LegLeft)";
 				interfaceIK[3].gameObject.layer = 9;
@@ -215,9 +215,9 @@ public class TouchController : MonoBehaviour {
 				SphereCollider rrt = rrobj.AddComponent<SphereCollider>();
 				rrt.isTrigger = true;
 				rrt.radius = 0.4f;
-				sphere = new GameObject("RayOrigin");
-				sphere.transform.parent = rrobj.transform;
-				sphere.transform.localPosition = new Vector3(-0.53f, 0.83f, -2);
+				rayOrigin = new GameObject("RayOrigin");
+				rayOrigin.transform.parent = rrobj.transform;
+				rayOrigin.transform.localPosition = new Vector3(-0.53f, 0.83f, -2);
 				
 				interfaceIK[4].gameObject.name = "InterfaceIK(LegRight)";
 				interfaceIK[4].gameObject.layer = 9;

@@ -9,7 +9,7 @@ public class UIInputJp : MonoBehaviour {
 	public string inputtedName;
 	public UILabel inputLabel;
 	private bool inputKey = false;
-	private string str;
+	private string maskedText;
 
 	// Use this for initialization
 	void Start () {
@@ -39,12 +39,12 @@ public class UIInputJp : MonoBehaviour {
 			if(!secure){
 				inputLabel.text = inputtedName;
 			}else{
-				str = string.Empty;
+				maskedText = string.Empty;
 				// One asterisk for each character, so an empty entry gives an empty label.
 				for(int i = inputtedName.Length; i > 0; i--){
-					str = str + "*";
+					maskedText = maskedText + "*";
 				}
-				inputLabel.text = str;
+				inputLabel.text = maskedText;
 			}
 			inputKey = false;
 		}

@@ -29,17 +29,17 @@ public class UIViewport : MonoBehaviour
     {
 		if (topLeft != null && bottomRight != null)
         {
-            Vector3 temp = sourceCamera.WorldToScreenPoint(topLeft.position);
-            Vector3 temp1 = sourceCamera.WorldToScreenPoint(bottomRight.position);
+            Vector3 topLeftScreen = sourceCamera.WorldToScreenPoint(topLeft.position);
+            Vector3 bottomRightScreen = sourceCamera.WorldToScreenPoint(bottomRight.position);
             // Normalized viewport rect. Its y comes from bottomRight because screen y grows
             // upward. For example, corners at (100,500) and (300,200) on a 1000x800 screen give x
             // 0.1, y 0.25, w 0.2, h 0.375.
-            Rect temp2 = new Rect(temp.x/Screen.width, temp1.y/Screen.height, (temp1.x - temp.x) / Screen.width , (temp.y-temp1.y)/Screen.height);
+            Rect viewportRect = new Rect(topLeftScreen.x/Screen.width, bottomRightScreen.y/Screen.height, (bottomRightScreen.x - topLeftScreen.x) / Screen.width , (topLeftScreen.y-bottomRightScreen.y)/Screen.height);
             // Orthographic half-height scales with that height fraction, so the example with
             // fullSize 1 gives 0.375.
-            float screenHeight = fullSize * (temp2.height);
-			if(temp2 != mCam.rect)
-				mCam.rect = temp2;
+            float screenHeight = fullSize * (viewportRect.height);
+			if(viewportRect != mCam.rect)
+				mCam.rect = viewportRect;
 
 			if(mCam.orthographicSize != screenHeight)
 				mCam.orthographicSize = screenHeight;
