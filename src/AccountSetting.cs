@@ -167,7 +167,7 @@ public class AccountSetting : MonoBehaviour {
 						// The AND runs over all eight flags, so the last successful callback
 						// triggers completion.
 						for(int i=0; i<=7;i++){
-							re=(re&&reUpdate[i])?true:false;
+							re=re&&reUpdate[i];
 						}if(re)CompleteReupdate();
 							break;
 						case "100":
@@ -222,10 +222,10 @@ public class AccountSetting : MonoBehaviour {
 		if (LobiCoreBridge.IsReady ()) {
 			LobiCoreAPIBridge.UpdateUserName(name, "UpdateUserNameCallback", inputLabel.text);
 		} else {
-			string exid=PlayerPrefs.GetString("playerName");
-			string _exid=PlayerPrefs.GetString("exid");
-			string _iv=PlayerPrefs.GetString("iv");
-			LobiCoreAPIBridge.SignupWithBaseName(name, "SignupWithBaseNameCallback",exid,_exid ,_iv);
+			string playerName=PlayerPrefs.GetString("playerName");
+			string exid=PlayerPrefs.GetString("exid");
+			string iv=PlayerPrefs.GetString("iv");
+			LobiCoreAPIBridge.SignupWithBaseName(name, "SignupWithBaseNameCallback",playerName,exid ,iv);
 			LobiCoreAPIBridge.UpdateUserName(name, "UpdateUserNameCallback", inputLabel.text);
 		}
 	}
@@ -312,9 +312,9 @@ public class AccountSetting : MonoBehaviour {
 		}
 		string json = www.text;
 		// The reply is expected to be a JSON array of objects, each holding a string "result".
-		IList familyList = (IList) Json.Deserialize(json);
-		foreach ( IDictionary person in familyList ) {
-			string result =(string) person["result"];
+		IList resultList = (IList) Json.Deserialize(json);
+		foreach ( IDictionary reply in resultList ) {
+			string result =(string) reply["result"];
 			if(result!="0000")
 				print("Result code: ! 0000");
 			switch(result){

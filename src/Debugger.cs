@@ -40,11 +40,11 @@ public class Debugger : MonoSingleton<Debugger> {
 
 	// ステミナ減らないデバッグ
 	private void StaminaFree(){
-		MonoSingleton<MasterController>.instance.freeStamina = (MonoSingleton<MasterController>.instance.freeStamina)?false : true;
+		MonoSingleton<MasterController>.instance.freeStamina = !MonoSingleton<MasterController>.instance.freeStamina;
 	}
 
 	private void FallFree(){
-		MonoSingleton<MasterController>.instance.fallFree = (MonoSingleton<MasterController>.instance.fallFree)?false : true;
+		MonoSingleton<MasterController>.instance.fallFree = !MonoSingleton<MasterController>.instance.fallFree;
 	}
 	
 	private void ChangeDevice(){

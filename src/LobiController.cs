@@ -19,9 +19,9 @@ public class LobiController : MonoBehaviour {
 	public string userBaseName = "Guest";
 
 	void Start (){
-		mainWindow = GameObject.Find("Anchor(TitleMenu)") as GameObject;
-		resisterWindow = GameObject.Find("Anchor(Account)") as GameObject;
-		userNameLabel = GameObject.Find("Label(UserName)").GetComponent<UILabel>() as UILabel;
+		mainWindow = GameObject.Find("Anchor(TitleMenu)");
+		resisterWindow = GameObject.Find("Anchor(Account)");
+		userNameLabel = GameObject.Find("Label(UserName)").GetComponent<UILabel>();
 
 		//ユーザーネーム変更画面の非表示
 		resisterWindow.SetActive(false);
@@ -81,16 +81,16 @@ public class LobiController : MonoBehaviour {
 		string json = www.text;
 
 		// The response is read as a JSON array of objects, each carrying a "result" code.
-		var familyList = (MiniJSON.Json.Deserialize(json) as System.Collections.IList);
-		foreach(System.Collections.IDictionary person in familyList) {
-			string result = (string)person["result"];
+		var resultList = (MiniJSON.Json.Deserialize(json) as System.Collections.IList);
+		foreach(System.Collections.IDictionary reply in resultList) {
+			string result = (string)reply["result"];
 
 			switch(result){
 				case "0000":
 					// "0000" carries iv and exid. All four values are saved before sign-up so a
 					// later launch can skip encryption.
-					MonoSingleton<MasterController>.instance.iv = (string)person["iv"];
-					MonoSingleton<MasterController>.instance.exid = (string)person["exid"];
+					MonoSingleton<MasterController>.instance.iv = (string)reply["iv"];
+					MonoSingleton<MasterController>.instance.exid = (string)reply["exid"];
 					
 					PlayerPrefs.SetString("playerName", MonoSingleton<MasterController>.instance.playerName);
 					PlayerPrefs.SetString("userid", MonoSingleton<MasterController>.instance.playerID);

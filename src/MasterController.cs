@@ -319,9 +319,9 @@ public class MasterController : MonoSingleton<MasterController>
 					Debug.Log ("user_info");
 
 					foreach (IDictionary data in (IList)(pair.Value)) {
-							int unagreement = int.Parse (data ["agreement"] as string);
+							int agreement = int.Parse (data ["agreement"] as string);
 
-						if (unagreement == 1) {	//同義フラグが立っている場合
+						if (agreement == 1) {	//同義フラグが立っている場合
 							instance.agreement_flag = true;
 						}
 						userInfo.userName = data ["name"] as string;
@@ -409,8 +409,8 @@ public class MasterController : MonoSingleton<MasterController>
 					//規約処理
 					if (pair.Key == "user_info") {
 						foreach (IDictionary data in (IList)(pair.Value)) {
-							int unagreement = int.Parse (data ["agreement"] as string);
-							if (unagreement == 1) {						//同義フラグが立っている場合
+							int agreement = int.Parse (data ["agreement"] as string);
+							if (agreement == 1) {						//同義フラグが立っている場合
 								instance.agreement_flag = true;
 							}
 							userInfo.userName = data ["name"] as string;
@@ -467,21 +467,21 @@ public class MasterController : MonoSingleton<MasterController>
 		Debug.Log ("StageIndexLoad");
 
 		//折り返してループ
-		foreach (IDictionary _array in (IList)data) {
+		foreach (IDictionary entry in data) {
 			StageIndex addStageIndex;
 			addStageIndex = new StageIndex ();
 
-			addStageIndex.flag = int.Parse ((string)_array ["stage_flag"]);
-			addStageIndex.stageId = int.Parse ((string)_array ["stage_id"]);
-			addStageIndex.stageName = new string[9];
-			addStageIndex.discription = new string[9];
+			addStageIndex.flag = int.Parse ((string)entry ["stage_flag"]);
+			addStageIndex.stageId = int.Parse ((string)entry ["stage_id"]);
+			addStageIndex.stageName = new string[(int)Language.cnt];
+			addStageIndex.discription = new string[(int)Language.cnt];
 
-			addStageIndex.iconTexturePath = (string)_array ["stage_asset_name"];
-			addStageIndex.iconSpriteName = (string)_array ["stage_sprite_name"];
-			addStageIndex.bundleName = (string)_array ["stage_bundle_name"];
-			IList stage_name = ((IList)_array ["stage_name"]);
-			IList stage_discription = ((IList)_array ["stage_discription"]);
-			for (int i = 0; i < 9; i++) {
+			addStageIndex.iconTexturePath = (string)entry ["stage_asset_name"];
+			addStageIndex.iconSpriteName = (string)entry ["stage_sprite_name"];
+			addStageIndex.bundleName = (string)entry ["stage_bundle_name"];
+			IList stage_name = ((IList)entry ["stage_name"]);
+			IList stage_discription = ((IList)entry ["stage_discription"]);
+			for (int i = 0; i < (int)Language.cnt; i++) {
 				addStageIndex.stageName [i] = (string)stage_name [i];
 				addStageIndex.discription [i] = (string)stage_discription [i];
 			}
@@ -491,21 +491,21 @@ public class MasterController : MonoSingleton<MasterController>
 
 	void StageLevelLoad (IList data)
 	{
-		foreach (IDictionary _array in (IList)data) {
+		foreach (IDictionary entry in data) {
 			StageLevel addStageLevel;
 			addStageLevel = new StageLevel ();
 
 			addStageLevel.flag = 0;
-			addStageLevel.stageId = int.Parse ((string)_array ["stage_id"]);
-			addStageLevel.levelId = int.Parse ((string)_array ["level_id"]);
-			addStageLevel.name = new string[9];											//ステージルート名							
-			addStageLevel.discription = new string[9];
+			addStageLevel.stageId = int.Parse ((string)entry ["stage_id"]);
+			addStageLevel.levelId = int.Parse ((string)entry ["level_id"]);
+			addStageLevel.name = new string[(int)Language.cnt];											//ステージルート名							
+			addStageLevel.discription = new string[(int)Language.cnt];
 
-			addStageLevel.reward = int.Parse (_array ["reward"] as string);
+			addStageLevel.reward = int.Parse (entry ["reward"] as string);
 
-			IList title = ((IList)_array ["title"]);
-			IList discription = ((IList)_array ["discription"]);
-			for (int i = 0; i < 9; i++) {
+			IList title = ((IList)entry ["title"]);
+			IList discription = ((IList)entry ["discription"]);
+			for (int i = 0; i < (int)Language.cnt; i++) {
 				addStageLevel.name [i] = (string)title [i];
 				addStageLevel.discription [i] = (string)discription [i];
 			}
@@ -518,17 +518,17 @@ public class MasterController : MonoSingleton<MasterController>
 	void HoldIndexLoad (IList data)
 	{
 		//折り返してループ
-		foreach (IDictionary _array in (IList)data) {
+		foreach (IDictionary entry in data) {
 			Hold addholdIndex;
 			addholdIndex = new Hold ();
 
-			addholdIndex.id = int.Parse (_array ["hold_id"] as string);
-			addholdIndex.stageId = int.Parse (_array ["stage_id"] as string);
-			addholdIndex.levelId = int.Parse (_array ["stage_level"] as string);
-			addholdIndex.type = int.Parse (_array ["hold_type"] as string);
-			IList position = _array ["position"] as IList;
+			addholdIndex.id = int.Parse (entry ["hold_id"] as string);
+			addholdIndex.stageId = int.Parse (entry ["stage_id"] as string);
+			addholdIndex.levelId = int.Parse (entry ["stage_level"] as string);
+			addholdIndex.type = int.Parse (entry ["hold_type"] as string);
+			IList position = entry ["position"] as IList;
 			addholdIndex.position = new Vector3 (float.Parse ((string)position [0], CultureInfo.InvariantCulture), float.Parse ((string)position [1], CultureInfo.InvariantCulture), float.Parse ((string)position [2], CultureInfo.InvariantCulture));
-			IList rotation = _array ["rotation"] as IList;
+			IList rotation = entry ["rotation"] as IList;
 			addholdIndex.rotation = new Vector3 (float.Parse ((string)rotation [0], CultureInfo.InvariantCulture), float.Parse ((string)rotation [1], CultureInfo.InvariantCulture), float.Parse ((string)rotation [2], CultureInfo.InvariantCulture));
 
 			Hold_list.Add (addholdIndex);

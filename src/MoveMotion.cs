@@ -17,10 +17,6 @@ public class MoveMotion : MonoBehaviour {
 	private Vector3 acc;
 	
 	void Update () {
-		Vector3 tmp = Vector3.zero;
-		tmp.x = -Input.acceleration.y;
-		tmp.z = Input.acceleration.x;
-		
 		// This is a low-pass filter that moves 20% of the way toward the new reading each frame,
 		// smoothing sensor jitter.
 		acc = Vector3.Lerp(acc, Input.acceleration, 0.2f);

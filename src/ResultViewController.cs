@@ -124,8 +124,7 @@ public class ResultViewController : MonoBehaviour {
 
 
 		if(scoreKeeper.goalCheck){
-			// Tutorial clear shows a per-level rank text from rows 91 to 96 and gives one item in
-			// inventory slot 3.
+			// Tutorial clear shows a per-level rank text from rows 91 to 96 and gives one drink.
 			if(MonoSingleton<MasterController>.instance.stageId == StageID.TutorilaStage){
 				if(MonoSingleton<MasterController>.instance.stageLevel == 0){
 					labelResultData[4].text = TextTable.text[91, (int)MonoSingleton<OptionSetting>.instance.language].ToString();
@@ -146,7 +145,7 @@ public class ResultViewController : MonoBehaviour {
 					labelResultData[4].text = TextTable.text[96, (int)MonoSingleton<OptionSetting>.instance.language].ToString();
 				}
 				labelResultData[5].text = TextTable.text[97, (int)MonoSingleton<OptionSetting>.instance.language].ToString();
-				MonoSingleton<PlayData>.instance.inventory[3]++;
+				MonoSingleton<PlayData>.instance.inventory[(int)Item.Drink]++;
 			}
 			
 			//training 

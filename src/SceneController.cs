@@ -38,7 +38,7 @@ public class SceneController : MonoBehaviour
 		ik.SetStartPosition();
 
 		// Stamina is free only in the tutorial stage.
-		MonoSingleton<MasterController>.instance.freeStamina = (MonoSingleton<MasterController>.instance.stageId == StageID.TutorilaStage)? true : false;
+		MonoSingleton<MasterController>.instance.freeStamina = MonoSingleton<MasterController>.instance.stageId == StageID.TutorilaStage;
 
 		// guiController is assigned here, so GameGoal and GamePause depend on GameStart having run
 		// first.
@@ -78,7 +78,7 @@ public class SceneController : MonoBehaviour
 	/// </summary>
 	public void GamePause()
 	{
-		MonoSingleton<MasterController>.instance.pause = (MonoSingleton<MasterController>.instance.pause)? false : true;
+		MonoSingleton<MasterController>.instance.pause = !MonoSingleton<MasterController>.instance.pause;
 		Time.timeScale = (MonoSingleton<MasterController>.instance.pause)? 0 : 1;
 		guiController.Pause();
 	}

@@ -25,23 +25,23 @@ public class StoreController : MonoBehaviour {
 	}
 	//--------------------------------------------------------------
 	void Start () {
-		labelMessage = GameObject.Find("Label(Message)").GetComponent<UILabel>() as UILabel;
+		labelMessage = GameObject.Find("Label(Message)").GetComponent<UILabel>();
 		labelMessage.text = string.Empty;
 		messageWindow = GameObject.Find("MessageWindow");
 		messageWindow.SetActive(false);
 		
 		labelData = new UILabel[4];
-		labelData[0] = GameObject.Find("UI Root/Camera/Button(Belay)/Label(Data)").GetComponent<UILabel>() as UILabel;
-		labelData[1] = GameObject.Find("UI Root/Camera/Button(Rope)/Label(Data)").GetComponent<UILabel>() as UILabel;
-		labelData[2] = GameObject.Find("UI Root/Camera/Button(Choco)/Label(Data)").GetComponent<UILabel>() as UILabel;
-		labelData[3] = GameObject.Find("UI Root/Camera/Button(Drink)/Label(Data)").GetComponent<UILabel>() as UILabel;
+		labelData[0] = GameObject.Find("UI Root/Camera/Button(Belay)/Label(Data)").GetComponent<UILabel>();
+		labelData[1] = GameObject.Find("UI Root/Camera/Button(Rope)/Label(Data)").GetComponent<UILabel>();
+		labelData[2] = GameObject.Find("UI Root/Camera/Button(Choco)/Label(Data)").GetComponent<UILabel>();
+		labelData[3] = GameObject.Find("UI Root/Camera/Button(Drink)/Label(Data)").GetComponent<UILabel>();
 		// Column 1 of GameData.ItemData is the price; the same column is charged in OnClickBuy.
 		labelData[0].text = "0.1 kg" + "\nx" + PlayData.instance.inventory[0] + "\n" + GameData.ItemData[0,1];
 		labelData[1].text = "2.5 kg" + "\nx" + PlayData.instance.inventory[1] + "\n" + GameData.ItemData[1,1];
 		labelData[2].text = "0.1 kg" + "\nx" + PlayData.instance.inventory[2] + "\n" + GameData.ItemData[2,1];
 		labelData[3].text = "0.3 kg" + "\nx" + PlayData.instance.inventory[3] + "\n" + GameData.ItemData[3,1];
 		
-		moneyDisplay = GameObject.Find("Label(Money)").GetComponent<UILabel>() as UILabel;
+		moneyDisplay = GameObject.Find("Label(Money)").GetComponent<UILabel>();
 	}
 	//--------------------------------------------------------------
 	public void OnClickBuy( Item itemType )

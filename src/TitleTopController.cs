@@ -470,9 +470,8 @@ public class TitleTopController : MonoBehaviour {
 		int lineSplit = 1;
 		int wordCnt = 0;
 		int wordMaxW = uiLabel.width/(uiLabel.fontSize + uiLabel.spacingX);
-		string parsedText = _text;
-		for(int i = 0; i < parsedText.Length; i++){
-			if(parsedText[i] != '\n'){
+		for(int i = 0; i < _text.Length; i++){
+			if(_text[i] != '\n'){
 				wordCnt++;
 				if(wordCnt >= wordMaxW){
 					wordCnt = 0;

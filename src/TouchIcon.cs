@@ -29,7 +29,7 @@ public class TouchIcon : MonoBehaviour
 	/// </summary>
 	void Start()
 	{
-		GuiController gui = (GameObject.Find("Gui") as GameObject).GetComponent<GuiController>();
+		GuiController gui = GameObject.Find("Gui").GetComponent<GuiController>();
 		switch(bodyParts)
 		{
 		case BodyParts.Body:
