@@ -1,4 +1,4 @@
-// Climbing jobs J17 (touch drags, grips, stamina, HUD, camera) and J18 (falls), then the rules they rest on.
+// Climbing: touch drags, grips, stamina, HUD and camera, then falls, then the rules they rest on.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -76,7 +76,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J17_DragGripHoldAndWaitUntilAnArmGoesNumbAndRecoversWhileTheHudFollows ()
+		public void DragGripHoldAndWaitUntilAnArmGoesNumbAndRecoversWhileTheHudFollows ()
 		{
 			Level (StageID.TrainingGym, 0);
 			h.Run ("touch 0 began " + OnScreen ("InterfaceTouch(ArmLeft)"));
@@ -173,7 +173,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J18_LettingGoFallsBoulderingLosesTenSecondsAndRespawnsOutdoorsARopeOrCheckOut ()
+		public void LettingGoFallsBoulderingLosesTenSecondsAndRespawnsOutdoorsARopeOrCheckOut ()
 		{
 			Level (StageID.TrainingGym, 0);
 			Drag ("ArmLeft", -0.35f, 0.9f);
@@ -278,7 +278,7 @@ namespace Tests
 			Assert.Equal (0.6f, map.orthographicSize, 2);
 		}
 
-		// PartsLimit on a leg (J17 drags an arm): inside its 0.45 sphere a target stays, outside it is pulled
+		// PartsLimit on a leg (the climb drags an arm): inside its 0.45 sphere a target stays, outside it is pulled
 		// back along the line onto the sphere.
 		[Fact]
 		public void PartsLimitKeepsALegWithinItsReach ()
@@ -386,7 +386,7 @@ namespace Tests
 			Assert.True (climber.grip [3]);
 		}
 
-		// ApplyStamina (J17 drains and numbs an arm): a released limb gains 0.2 a frame; a leg at zero lets go
+		// ApplyStamina (the climb drains and numbs an arm): a released limb gains 0.2 a frame; a leg at zero lets go
 		// and goes numb, and rests at 100. Paused or with free stamina nothing changes; paused gauges keep their fill.
 		[Fact]
 		public void ApplyStaminaRecoversReleasedLimbsAndNumbsALegAtZero ()

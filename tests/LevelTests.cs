@@ -1,4 +1,4 @@
-// Climbing level jobs J16, J19-J21: level start, items in play, pause/map/give up/exit/retry, goal and result.
+// Climbing level: level start, items in play, pause/map/give up/exit/retry, goal and result.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -50,7 +50,7 @@ namespace Tests
 
 
 		[Fact]
-		public void J16_ChoosingTrainingLevel1LoadsTheLevelCountsDownAndStartsTheTimer ()
+		public void ChoosingTrainingLevel1LoadsTheLevelCountsDownAndStartsTheTimer ()
 		{
 			string guid = Harness.Account ("Climber", "pw1");
 			h.Start (() => {
@@ -103,7 +103,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J19_ItemsChangeCountersStaminaAndRestartPointAndNoneLeftAlertsUntilClosed ()
+		public void ItemsChangeCountersStaminaAndRestartPointAndNoneLeftAlertsUntilClosed ()
 		{
 			Level (StageID.TrainingGym, 0, Items (1, 1, 1));
 			Assert.Equal ("x1", Harness.Label ("Label(BelayCounter)"));
@@ -174,7 +174,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J20_PauseAndMapStopTheTimerGiveUpShowsRankERetryReloadsExitGoesToStageSelect ()
+		public void PauseAndMapStopTheTimerGiveUpShowsRankERetryReloadsExitGoesToStageSelect ()
 		{
 			Level (StageID.TrainingGym, 0);
 			h.Run ("tap SideButton(Pause)");
@@ -218,7 +218,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J21_BothHandsOnTheGoalClearTheStageAndTheResultPaysAndSavesTheBestTime ()
+		public void BothHandsOnTheGoalClearTheStageAndTheResultPaysAndSavesTheBestTime ()
 		{
 			Level (StageID.TrainingGym, 0);
 			// Signed up for the ranking, as the title's ranking sign-up leaves a player.
@@ -273,7 +273,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J21_OutdoorTimeAttackChecksOutAtZeroWithRankE ()
+		public void OutdoorTimeAttackChecksOutAtZeroWithRankE ()
 		{
 			Level (StageID.Watchman, 0);
 			Assert.NotNull (GameObject.Find ("Watchman(Clone)"));

@@ -1,4 +1,4 @@
-// Menu scene jobs J8-J15: account, stage select, store, status, options, debug menu, information, rule book.
+// Menu scenes: account, stage select, store, status, options, debug menu, information, rule book.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -77,10 +77,10 @@ namespace Tests
 			}
 		}
 
-		// ---------------------------------------------------------------- J8 account
+		// ---------------------------------------------------------------- account
 
 		[Fact]
-		public void J8_AccountRenamesResendsBestTimesResetsRecordsAndCloses ()
+		public void AccountRenamesResendsBestTimesResetsRecordsAndCloses ()
 		{
 			Open ("Button(Rename)", saved: () => {
 				PlayerPrefs.SetInt ("clearTraining_0", 1);
@@ -118,7 +118,7 @@ namespace Tests
 			Assert.Equal ("TitleTop", Application.loadedLevelName);
 		}
 
-		// The mended RecordTimeUpdate: with nothing to send it completes at once; otherwise after every reply.
+		// RecordTimeUpdate: with nothing to send it completes at once; otherwise after every reply.
 		[Theory]
 		[InlineData (false)]
 		[InlineData (true)]
@@ -183,10 +183,10 @@ namespace Tests
 			Assert.True (Harness.Active ("Button(Confirm)"));
 		}
 
-		// ---------------------------------------------------------------- J9 stage select
+		// ---------------------------------------------------------------- stage select
 
 		[Fact]
-		public void J9_StageSelectShowsEveryStageWithIconAndLevelsAndALevelStartsIt ()
+		public void StageSelectShowsEveryStageWithIconAndLevelsAndALevelStartsIt ()
 		{
 			Open ("Button(GameStart)", saved: () => PlayerPrefs.SetInt ("language", (int)Language.English));
 			h.Run ("wait 2");
@@ -228,10 +228,10 @@ namespace Tests
 			Assert.Equal (1, MasterController.instance.stageLevel);
 		}
 
-		// ---------------------------------------------------------------- J10 store
+		// ---------------------------------------------------------------- store
 
 		[Fact]
-		public void J10_StoreShowsPricesAndCountsBuysKeepsItAndRefusesBeyondTheWallet ()
+		public void StoreShowsPricesAndCountsBuysKeepsItAndRefusesBeyondTheWallet ()
 		{
 			Open ("Button(Shop)", 3000, () => PlayerPrefs.SetInt ("inventoryItem2", 1));
 			Assert.Equal ("0.1 kg\nx1\n2260", Harness.Label ("Button(Belay)/Label(Data)"));
@@ -278,10 +278,10 @@ namespace Tests
 				Assert.Equal (TextTable.text [16, 0], Harness.Label ("Label(Message)"));
 		}
 
-		// ---------------------------------------------------------------- J11 status
+		// ---------------------------------------------------------------- status
 
 		[Fact]
-		public void J11_StatusShowsSavedBestTimesMoneyAndItemCounts ()
+		public void StatusShowsSavedBestTimesMoneyAndItemCounts ()
 		{
 			Open ("Button(Status)", 1234, () => {
 				PlayerPrefs.SetInt ("clearTraining_0", 1);
@@ -317,7 +317,7 @@ namespace Tests
 			Assert.Equal (shown, Harness.Label ("Record(Watchman)/Label(Level1)"));
 		}
 
-		// ---------------------------------------------------------------- J12 options, J13 debug menu
+		// ---------------------------------------------------------------- options, debug menu
 
 		void SelectLanguage (string country, int times = 1)
 		{
@@ -331,7 +331,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J12_OptionsSwitchLanguageAndSettingsAndSaveThem ()
+		public void OptionsSwitchLanguageAndSettingsAndSaveThem ()
 		{
 			Open ("Button(Option)");
 			Assert.Equal ("言語設定", Harness.Label ("Language/Label(Heading)"));
@@ -388,7 +388,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J13_DebugMenuButtonsAct ()
+		public void DebugMenuButtonsAct ()
 		{
 			Open ("Button(Option)", saved: () => {
 				PlayerPrefs.SetInt ("clearTower_0", 1);
@@ -435,10 +435,10 @@ namespace Tests
 				Assert.False (PlayerPrefs.HasKey (key));
 		}
 
-		// ---------------------------------------------------------------- J14 information, J15 rule book
+		// ---------------------------------------------------------------- information, rule book
 
 		[Fact]
-		public void J14_InformationShowsPlayerTermsPrivacyAndBackReturns ()
+		public void InformationShowsPlayerTermsPrivacyAndBackReturns ()
 		{
 			Open ("Button(Information)");
 			Assert.Equal ("Information", Application.loadedLevelName);
@@ -490,7 +490,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J15_RuleBookShowsTheRulesAndBackReturnsToTitle ()
+		public void RuleBookShowsTheRulesAndBackReturnsToTitle ()
 		{
 			Open ("Button(Help)");
 			Assert.Equal ("Rulebook", Application.loadedLevelName);

@@ -1,4 +1,4 @@
-// Title scene jobs J1-J7: boot, terms, sign-up, log-in, password reset, title menu and ranking sign-up.
+// Title scene: boot, terms, sign-up, log-in, password reset, title menu and ranking sign-up.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -63,7 +63,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J1_FirstBootTakesLanguageFromSystemShowsAlertThenTerms ()
+		public void FirstBootTakesLanguageFromSystemShowsAlertThenTerms ()
 		{
 			CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo ("fr-FR");
 			h.Start ();
@@ -95,7 +95,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J2_TermsAndPrivacyOpenAndGoBackThenAgreeLeadsToSignUp ()
+		public void TermsAndPrivacyOpenAndGoBackThenAgreeLeadsToSignUp ()
 		{
 			h.Start ();
 			h.Run ("wait 6", "tap Button(Terms)");
@@ -133,7 +133,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J3_SignUpSavesAccountRestartsToTitleMenuAndLogsInOnNextStart ()
+		public void SignUpSavesAccountRestartsToTitleMenuAndLogsInOnNextStart ()
 		{
 			h.Start ();
 			h.Run ("wait 6", "tap Button(Agree)");
@@ -178,7 +178,7 @@ namespace Tests
 
 		// GetUserInfo: user_check 0 for the stored password, then 1 for the typed id and password.
 		[Fact]
-		public void J4_WrongStoredPasswordFailsToLoginScreenThenTypedLoginReachesTitleMenu ()
+		public void WrongStoredPasswordFailsToLoginScreenThenTypedLoginReachesTitleMenu ()
 		{
 			string guid = Harness.Account ("Kai", "right");
 			h.Start (Saved (guid, "wrong"));
@@ -216,7 +216,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J5_OlderUserResetsPasswordSavedAs225AndLogsIn ()
+		public void OlderUserResetsPasswordSavedAs225AndLogsIn ()
 		{
 			h.Start (Old (2.22f));
 			h.Run ("wait 6", "tap Button(Agree)");
@@ -245,7 +245,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J6_TitleMenuButtonsLoadTheirScenesOfficialSiteAndBackToTopSaves ()
+		public void TitleMenuButtonsLoadTheirScenesOfficialSiteAndBackToTopSaves ()
 		{
 			h.Start (Saved (Harness.Account ("Mio", "pw"), "pw"));
 			h.Run ("wait 9");
@@ -272,7 +272,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J7_RankingSignUpStoresIdsConfirmsNameShowsRankingAndOpensNameWindow ()
+		public void RankingSignUpStoresIdsConfirmsNameShowsRankingAndOpensNameWindow ()
 		{
 			h.Start (Saved (Harness.Account ("Ren", "pw"), "pw"));
 			h.Run ("wait 1");
